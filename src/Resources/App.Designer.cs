@@ -25,7 +25,7 @@ namespace ELLEDEX.Blazor.Consumer.Site.Client.Resources {
         public static global::System.Resources.ResourceManager ResourceManager {
             get {
                 if (object.Equals(null, resourceMan)) {
-                    global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager("ELLEDEX.Blazor.Consumer.Site.Client.Resources.App_en_US", typeof(App).Assembly);
+                    global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager("ELLEDEX.Blazor.Consumer.Site.Client.Resources.App", typeof(App).Assembly);
                     resourceMan = temp;
                 }
                 return resourceMan;
