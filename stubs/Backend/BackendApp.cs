@@ -21,11 +21,14 @@ public static class BackendApp
             else k.ListenLocalhost(port, o => o.UseHttps(cert));
         });
         var app = builder.Build();
-        app.UseCors(p => p.AllowAnyOrigin().AllowAnyHeader().AllowAnyMethod());
+        app.UseCors(p => p.AllowAnyOrigin().AllowAnyHeader().AllowAnyMethod().WithExposedHeaders(Blobs.ExposedHeaders));
 
         // each stand-in file maps its endpoints here
         SignIn.Map(app);
         Api.Map(app);
+        Zuora.Map(app);
+        Blobs.Map(app);
+        Geocoding.Map(app);
         return app;
     }
 
