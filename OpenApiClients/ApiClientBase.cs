@@ -16,7 +16,7 @@ namespace ELLEDEX.Blazor.Consumer.Site.OpenApiClients;
 // Every operation is one POST to {base}{area}/{Operation} with the parameters as one JSON object.
 public abstract class ApiClientBase(HttpClient httpClient, string area)
 {
-    public static readonly JsonSerializerOptions JsonOptions = new(JsonSerializerDefaults.Web) { AllowOutOfOrderMetadataProperties = true };
+    internal static readonly JsonSerializerOptions JsonOptions = new(JsonSerializerDefaults.Web) { AllowOutOfOrderMetadataProperties = true };
 
     protected Task<T> Post<T>(object? body = null, [CallerMemberName] string operation = "") => Send<T>(PathOf(operation), body, true);
 
