@@ -14,7 +14,6 @@ using System.Globalization;
 using System.Reflection;
 using System.Text.Json;
 using ELLEDEX.Blazor.Consumer.Site.Client.Models.BlazorClientAppConfig;
-using ELLEDEX.Blazor.Consumer.Site.Client.Models.UploadImages;
 
 namespace ELLEDEX.Blazor.Consumer.Site.Client;
 

@@ -135,14 +135,17 @@ using CountryModel = ELLEDEX.Blazor.Consumer.Site.Client.Models.CountryModel;
             __builder.CloseComponent();
             __builder.AddMarkupContent(66, "\r\n                                ");
             __builder.AddMarkupContent(67, "<label for=\"floatingInputAddress1\" b-34pqi5rdc1>Address1</label>\r\n                                ");
-            __Blazor.MM.Blazor.Consumer.Site.Client.Components.AddressProfileCard.TypeInference.CreateValidationMessage_0(__builder, 68, 69, "validation-message position-absolute translate-middle-y mt-2", 70, 
+            __builder.OpenComponent<global::Microsoft.AspNetCore.Components.Forms.ValidationMessage<string>>(68);
+            __builder.AddComponentParameter(69, "class", "validation-message position-absolute translate-middle-y mt-2");
+            __builder.AddComponentParameter(70, "For", (global::System.Linq.Expressions.Expression<global::System.Func<string>>)( 
 #nullable restore
                                                                                                               () => Item.Address1
 
 #line default
 #line hidden
 #nullable disable
-            );
+            ));
+            __builder.CloseComponent();
             __builder.CloseElement();
             __builder.CloseElement();
             __builder.AddMarkupContent(71, "\r\n                        ");
@@ -177,14 +180,17 @@ using CountryModel = ELLEDEX.Blazor.Consumer.Site.Client.Models.CountryModel;
             __builder.CloseComponent();
             __builder.AddMarkupContent(86, "\r\n                                ");
             __builder.AddMarkupContent(87, "<label for=\"floatingInputAddress2\" b-34pqi5rdc1>Address2</label>\r\n                                ");
-            __Blazor.MM.Blazor.Consumer.Site.Client.Components.AddressProfileCard.TypeInference.CreateValidationMessage_1(__builder, 88, 89, "validation-message position-absolute translate-middle-y mt-2", 90, 
+            __builder.OpenComponent<global::Microsoft.AspNetCore.Components.Forms.ValidationMessage<string>>(88);
+            __builder.AddComponentParameter(89, "class", "validation-message position-absolute translate-middle-y mt-2");
+            __builder.AddComponentParameter(90, "For", (global::System.Linq.Expressions.Expression<global::System.Func<string>>)( 
 #nullable restore
                                                                                                               () => Item.Address2
 
 #line default
 #line hidden
 #nullable disable
-            );
+            ));
+            __builder.CloseComponent();
             __builder.CloseElement();
             __builder.CloseElement();
             __builder.AddMarkupContent(91, "\r\n                        ");
@@ -219,14 +225,17 @@ using CountryModel = ELLEDEX.Blazor.Consumer.Site.Client.Models.CountryModel;
             __builder.CloseComponent();
             __builder.AddMarkupContent(106, "\r\n                                ");
             __builder.AddMarkupContent(107, "<label for=\"floatingInputCity\" b-34pqi5rdc1>City</label>\r\n                                ");
-            __Blazor.MM.Blazor.Consumer.Site.Client.Components.AddressProfileCard.TypeInference.CreateValidationMessage_2(__builder, 108, 109, "validation-message position-absolute translate-middle-y mt-2", 110, 
+            __builder.OpenComponent<global::Microsoft.AspNetCore.Components.Forms.ValidationMessage<string>>(108);
+            __builder.AddComponentParameter(109, "class", "validation-message position-absolute translate-middle-y mt-2");
+            __builder.AddComponentParameter(110, "For", (global::System.Linq.Expressions.Expression<global::System.Func<string>>)( 
 #nullable restore
                                                                                                              () => Item.City
 
 #line default
 #line hidden
 #nullable disable
-            );
+            ));
+            __builder.CloseComponent();
             __builder.CloseElement();
             __builder.CloseElement();
             __builder.AddMarkupContent(111, "\r\n                         ");
@@ -236,21 +245,29 @@ using CountryModel = ELLEDEX.Blazor.Consumer.Site.Client.Models.CountryModel;
             __builder.OpenElement(115, "div");
             __builder.AddAttribute(116, "class", "form-floating mb-3");
             __builder.AddAttribute(117, "b-34pqi5rdc1");
-            __Blazor.MM.Blazor.Consumer.Site.Client.Components.AddressProfileCard.TypeInference.CreateInputSelect_3(__builder, 118, 119, "form-control", 120, "floatingInputCountry", 121, "", 122, 
+            __builder.OpenComponent<global::Microsoft.AspNetCore.Components.Forms.InputSelect<string>>(118);
+            __builder.AddComponentParameter(119, "class", "form-control");
+            __builder.AddComponentParameter(120, "id", "floatingInputCountry");
+            __builder.AddComponentParameter(121, "placeholder", "");
+            __builder.AddComponentParameter(122, "disabled", 
 #nullable restore
                                                         IsChecked
 
 #line default
 #line hidden
 #nullable disable
-            , 123, 
+            );
+            __builder.AddComponentParameter(123, "Value", 
 #nullable restore
               Item.Country
 
 #line default
 #line hidden
 #nullable disable
-            , 124, global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<string>(this, global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.CreateInferredEventCallback(this, global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.CreateInferredBindSetter(__value => { Item.Country = __value; return global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.InvokeAsynchronousDelegate(HandleCountryChanged); }, Item.Country), Item.Country)), 125, () => Item.Country, 126, (__builder2) => {
+            );
+            __builder.AddComponentParameter(124, "ValueChanged", global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<string>(this, global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.CreateInferredEventCallback(this, global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.CreateInferredBindSetter(__value => { Item.Country = __value; return global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.InvokeAsynchronousDelegate(HandleCountryChanged); }, Item.Country), Item.Country)));
+            __builder.AddComponentParameter(125, "ValueExpression", (global::System.Linq.Expressions.Expression<global::System.Func<string>>)( () => Item.Country));
+            __builder.AddComponentParameter(126, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)( (__builder2) => {
 #nullable restore
                      foreach (CountryModel c in Countries)
                     {
@@ -285,18 +302,22 @@ using CountryModel = ELLEDEX.Blazor.Consumer.Site.Client.Models.CountryModel;
 #line hidden
 #nullable disable
             }
-            );
+            ));
+            __builder.CloseComponent();
             __builder.AddMarkupContent(132, "\r\n                                ");
             __builder.AddMarkupContent(133, "<label for=\"floatingDate\" style=\"top: 50%; transform: translateY(-50%); position: absolute; right: 0;\" b-34pqi5rdc1><i class=\"material-icons\" style=\"position: absolute; right: 10px;\" b-34pqi5rdc1>expand_more</i></label>\r\n                                ");
             __builder.AddMarkupContent(134, "<label for=\"floatingInputCountry\" b-34pqi5rdc1>Country</label>\r\n                                ");
-            __Blazor.MM.Blazor.Consumer.Site.Client.Components.AddressProfileCard.TypeInference.CreateValidationMessage_4(__builder, 135, 136, "validation-message position-absolute translate-middle-y mt-2", 137, 
+            __builder.OpenComponent<global::Microsoft.AspNetCore.Components.Forms.ValidationMessage<string>>(135);
+            __builder.AddComponentParameter(136, "class", "validation-message position-absolute translate-middle-y mt-2");
+            __builder.AddComponentParameter(137, "For", (global::System.Linq.Expressions.Expression<global::System.Func<string>>)( 
 #nullable restore
                                                                                                                  () => Item.Country
 
 #line default
 #line hidden
 #nullable disable
-            );
+            ));
+            __builder.CloseComponent();
             __builder.CloseElement();
             __builder.CloseElement();
             __builder.AddMarkupContent(138, "\r\n                        ");
@@ -306,21 +327,29 @@ using CountryModel = ELLEDEX.Blazor.Consumer.Site.Client.Models.CountryModel;
             __builder.OpenElement(142, "div");
             __builder.AddAttribute(143, "class", "form-floating mb-3");
             __builder.AddAttribute(144, "b-34pqi5rdc1");
-            __Blazor.MM.Blazor.Consumer.Site.Client.Components.AddressProfileCard.TypeInference.CreateInputSelect_5(__builder, 145, 146, "form-control", 147, "floatingInputState", 148, "", 149, 
+            __builder.OpenComponent<global::Microsoft.AspNetCore.Components.Forms.InputSelect<string>>(145);
+            __builder.AddComponentParameter(146, "class", "form-control");
+            __builder.AddComponentParameter(147, "id", "floatingInputState");
+            __builder.AddComponentParameter(148, "placeholder", "");
+            __builder.AddComponentParameter(149, "disabled", 
 #nullable restore
                                                        IsChecked
 
 #line default
 #line hidden
 #nullable disable
-            , 150, 
+            );
+            __builder.AddComponentParameter(150, "Value", 
 #nullable restore
               Item.State
 
 #line default
 #line hidden
 #nullable disable
-            , 151, global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<string>(this, global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.CreateInferredEventCallback(this, global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.CreateInferredBindSetter(__value => { Item.State = __value; return global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.InvokeAsynchronousDelegate(StateZipChanged); }, Item.State), Item.State)), 152, () => Item.State, 153, (__builder2) => {
+            );
+            __builder.AddComponentParameter(151, "ValueChanged", global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<string>(this, global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.CreateInferredEventCallback(this, global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.CreateInferredBindSetter(__value => { Item.State = __value; return global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.InvokeAsynchronousDelegate(StateZipChanged); }, Item.State), Item.State)));
+            __builder.AddComponentParameter(152, "ValueExpression", (global::System.Linq.Expressions.Expression<global::System.Func<string>>)( () => Item.State));
+            __builder.AddComponentParameter(153, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)( (__builder2) => {
 #nullable restore
                      foreach (var c in States)
                     {
@@ -355,18 +384,22 @@ using CountryModel = ELLEDEX.Blazor.Consumer.Site.Client.Models.CountryModel;
 #line hidden
 #nullable disable
             }
-            );
+            ));
+            __builder.CloseComponent();
             __builder.AddMarkupContent(159, "\r\n                                ");
             __builder.AddMarkupContent(160, "<label for=\"floatingDate\" style=\"top: 50%; transform: translateY(-50%); position: absolute; right: 0;\" b-34pqi5rdc1><i class=\"material-icons\" style=\"position: absolute; right: 10px;\" b-34pqi5rdc1>expand_more</i></label>\r\n                                ");
             __builder.AddMarkupContent(161, "<label for=\"floatingInputState\" b-34pqi5rdc1>State</label>\r\n                                ");
-            __Blazor.MM.Blazor.Consumer.Site.Client.Components.AddressProfileCard.TypeInference.CreateValidationMessage_6(__builder, 162, 163, "validation-message position-absolute translate-middle-y mt-2", 164, 
+            __builder.OpenComponent<global::Microsoft.AspNetCore.Components.Forms.ValidationMessage<string>>(162);
+            __builder.AddComponentParameter(163, "class", "validation-message position-absolute translate-middle-y mt-2");
+            __builder.AddComponentParameter(164, "For", (global::System.Linq.Expressions.Expression<global::System.Func<string>>)( 
 #nullable restore
                                                                                                               () => Item.State
 
 #line default
 #line hidden
 #nullable disable
-            );
+            ));
+            __builder.CloseComponent();
             __builder.CloseElement();
             __builder.CloseElement();
             __builder.AddMarkupContent(165, "\r\n                            ");
@@ -401,14 +434,17 @@ using CountryModel = ELLEDEX.Blazor.Consumer.Site.Client.Models.CountryModel;
             __builder.CloseComponent();
             __builder.AddMarkupContent(180, "\r\n                                    ");
             __builder.AddMarkupContent(181, "<label for=\"floatingInputZip\" b-34pqi5rdc1>Zip/Postal Code</label>\r\n                                    ");
-            __Blazor.MM.Blazor.Consumer.Site.Client.Components.AddressProfileCard.TypeInference.CreateValidationMessage_7(__builder, 182, 183, "validation-message position-absolute translate-middle-y mt-2", 184, 
+            __builder.OpenComponent<global::Microsoft.AspNetCore.Components.Forms.ValidationMessage<string>>(182);
+            __builder.AddComponentParameter(183, "class", "validation-message position-absolute translate-middle-y mt-2");
+            __builder.AddComponentParameter(184, "For", (global::System.Linq.Expressions.Expression<global::System.Func<string>>)( 
 #nullable restore
                                                                                                            () => Item.Zip
 
 #line default
 #line hidden
 #nullable disable
-            );
+            ));
+            __builder.CloseComponent();
             __builder.CloseElement();
             __builder.CloseElement();
             __builder.CloseElement();

@@ -83,7 +83,7 @@ namespace ELLEDEX.Blazor.Consumer.Site.Client.Components
                 builder.CloseComponent();
                 builder.CloseElement();
             }
-            else if (Setting.SettingTypeEnum == SettingTypeEnum.DropDown && Setting.Displayable)
+            else if (Setting.SettingTypeEnum == SettingTypeEnum.Options && Setting.Displayable)
             {
                 // The drop-down is rendered without the column wrapper div, unlike the two input
                 // branches.

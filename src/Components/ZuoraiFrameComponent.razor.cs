@@ -165,68 +165,7 @@ public class ZuoraiFrameComponent : ComponentBase, IDisposable
 
     protected override void BuildRenderTree(RenderTreeBuilder builder)
     {
-        // The script is plain markup output and is re-emitted with the same content on later
-        // renders. It needs the global Z object to be loaded already.
-        builder.AddMarkupContent(0, """
-            <script>
-                window.ZuoraJs = {
-                    CachedObjectReference: function (componentReference) {
-                        ZuoraJs.ComponentReference = componentReference;
-                    }
-                }
-
-                function callback(response) {
-                    if (response.success) {
-                        var paymentMethodId = response.refId;
-                        try {
-                            ZuoraJs.ComponentReference.invokeMethodAsync('CreateOrUpdateCreditCard', paymentMethodId);
-                        } catch (error) {
-                            ZuoraJs.ComponentReference.invokeMethodAsync('ShowNotificationError');
-                        }
-                    } else {
-                        ZuoraJs.ComponentReference.invokeMethodAsync('ShowNotificationError');
-                    }
-                }
-
-                function loadHostedPage(hpmpParams, userAddress) {
-                    var params = {
-                        id: hpmpParams.pageId ?? "",
-                        key: hpmpParams.key ?? "",
-                        locale: hpmpParams.locale,
-                        paymentGateway: hpmpParams.paymentGateway ?? "",
-                        signature: hpmpParams.signature ?? "",
-                        style: hpmpParams.style ?? "",
-                        submitEnabled: hpmpParams.submitEnabled ?? "",
-                        tenantId: hpmpParams.tenantId ?? "",
-                        token: hpmpParams.token ?? "",
-                        url: hpmpParams.url ?? ""
-                        };
-                    var countryIso3;
-                    if (userAddress.country === "CA") {
-                        countryIso3 = "CAN";
-                    } else if (userAddress.country === "US") {
-                        countryIso3 = "USA";
-                    }
-                    var prepopulateFields = {
-                        creditCardAddress1: userAddress.address1 ?? "",
-                        creditCardAddress2: userAddress.address2 ?? "",
-                        creditCardCity: userAddress.city ?? "",
-                        creditCardCountry: countryIso3,
-                        creditCardState: userAddress.state ?? "",
-                        creditCardPostalCode: userAddress.zip ?? ""
-                    };
-                    console.log("loadHostedPage");
-                    Z.setEventHandler("onloadCallback", function () {
-                        console.log("HPM page is loaded.");
-                        var div = document.getElementById('zuora_container');
-                        div.style.display = 'block';
-                    });
-                    Z.render(params,prepopulateFields,callback);
-                }
-            </script>
-
-
-            """);
+        // loadHostedPage and ZuoraJs are in wwwroot/scripts/site.js; they need the global Z object.
 
         // The card starts hidden (display:none); the script's onload handler shows it by the
         // zuora_container id, so that id must stay as it is.

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Microsoft.AspNetCore.Components;
 using Microsoft.Extensions.Localization;
-using ELLEDEX.Blazor.Consumer.Site.Client.Helpers;
 using ELLEDEX.Blazor.Consumer.Site.Client.Models;
 using ELLEDEX.Blazor.Consumer.Site.Client.Resources;
 using ELLEDEX.Blazor.Consumer.Site.OpenApiClients.CoreSubscriptionApi;
@@ -20,7 +19,7 @@ public static class SubscriptionHelper
     /// <param name="plan">The plan with its monthly and annual price.</param>
     /// <param name="precision">The precision value to round the percentage</param>
     /// <returns>The percentage saved by buying annually, or null if the plan is not defined.</returns>
-    public static double? CalculateAnnualDiscountPercentage(DevicePlan? plan, int precision = 0)
+    public static double? CalculateAnnualDiscountPercentage(this DevicePlan? plan, int precision = 0)
     {
         if (plan is null)
             return null;

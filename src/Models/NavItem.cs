@@ -1,5 +1,4 @@
 using Microsoft.AspNetCore.Components.Routing;
-using ELLEDEX.Blazor.Consumer.Site.Client.Components.DeviceHome;
 
 namespace ELLEDEX.Blazor.Consumer.Site.Client.Models
 {

@@ -83,7 +83,7 @@ namespace ELLEDEX.Blazor.Consumer.Site.Client.Services
         /// so uploads already running finish first. A cancelled run returns without raising
         /// UploadCompleted.
         /// </summary>
-        public async Task UploadImages(List<UploadedFile> selectedImages, CreateImageBatchResponse imageBatchResponse, CancellationToken cancellationToken)
+        public async Task UploadImages(List<UploadedFile>? selectedImages, CreateImageBatchResponse? imageBatchResponse, CancellationToken cancellationToken)
         {
             try
             {
@@ -111,7 +111,7 @@ namespace ELLEDEX.Blazor.Consumer.Site.Client.Services
 
                     await Task.Yield();
 
-                    await taskManager.AddTasksToRunAsync(batch, async file => await UploadFileAsync(file, cancellationToken));
+                    await taskManager.AddTasksToRunAsync(batch, async file => await UploadFileAsync(file, cancellationToken), cancellationToken);
                 }
 
 

@@ -37,7 +37,7 @@ namespace ELLEDEX.Blazor.Consumer.Site.Client.Services
             MessageReceived?.Invoke(NotificationMessage.CreateOperationSuccessfulMessage(message, actionButtons));
         }
 
-        public void ShowError(string message, ActionButton[] actionButtons)
+        public void ShowError(string message, params ActionButton[] actionButtons)
         {
             if (_enableErrorNotification)
             {

@@ -21,9 +21,10 @@ public interface INavigationManager
     void NavigateTo(string? uri, bool forceLoad);
 
     /// <summary>
-    /// A call with only a uri resolves here, with replace true.
+    /// A call with only a uri resolves here, with replace true. A back navigation is not pushed
+    /// onto the history stack.
     /// </summary>
-    void NavigateTo(string? uri, bool forceLoad = false, bool replace = true);
+    void NavigateTo(string? uri, bool forceLoad = false, bool replace = true, bool isBackNavigation = false);
 
     void NavigateTo(string uri, NavigationOptions options);
 

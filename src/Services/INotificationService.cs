@@ -14,7 +14,7 @@ public interface INotificationService
 
     void ShowOperationSuccessful(string message, ActionButton[] actionButtons);
 
-    void ShowError(string message, ActionButton[] actionButtons);
+    void ShowError(string message, params ActionButton[] actionButtons);
     /// <summary>
     /// Errors can be suppressed with this pair; other message kinds have no such switch here.
     /// </summary>

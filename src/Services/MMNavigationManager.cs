@@ -86,9 +86,10 @@ namespace ELLEDEX.Blazor.Consumer.Site.Client.Services
             _history.Push(_navigationManager.Uri);
             _navigationManager.NavigateTo(uri, forceLoad, true);
         }
-        public void NavigateTo(string uri, bool forceLoad = false, bool replace = true)
+        public void NavigateTo(string uri, bool forceLoad = false, bool replace = true, bool isBackNavigation = false)
         {
-            _history.Push(_navigationManager.Uri);
+            if (!isBackNavigation)
+                _history.Push(_navigationManager.Uri);
             _navigationManager.NavigateTo(uri, forceLoad, replace);
         }
         public void NavigateTo(string uri, NavigationOptions options)

@@ -1,13 +1,5 @@
 namespace ELLEDEX.Blazor.Consumer.Site.Client.Services;
 
-public enum MessageType
-{
-    Error,
-    Warning,
-    Information,
-    Success
-};
-
 /// <summary>
 /// Instances come only from the factory methods, because the constructor is private.
 /// </summary>

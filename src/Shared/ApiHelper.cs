@@ -9,7 +9,7 @@ public static class ApiHelper
     /// <summary>
     /// Flattens extra problem-detail properties into strings, dropping null values.
     /// </summary>
-    public static Dictionary<string, string> ParseApiResponseAdditionalProperties(ApiException<ProblemDetails> apiException)
+    public static Dictionary<string, string> ParseApiResponseAdditionalProperties(this ApiException<ProblemDetails> apiException)
     {
         Dictionary<string, string> response = new Dictionary<string, string>();
         foreach (var item in apiException.Result.AdditionalProperties)

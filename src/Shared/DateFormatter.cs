@@ -11,7 +11,7 @@ public static class DateFormatter
     /// Only Utc-kind values are shifted to local time. Local and Unspecified values are formatted
     /// as they stand.
     /// </summary>
-    public static string ToShortDateLocal ( DateTime t ) =>
+    public static string ToShortDateLocal ( this DateTime t ) =>
         t.Kind == DateTimeKind.Utc
             ? t
                 .ToLocalTime()
@@ -21,14 +21,14 @@ public static class DateFormatter
     /// <summary>
     /// Offset values are always shifted to the local time zone before formatting.
     /// </summary>
-    public static string ToShortDateLocal ( DateTimeOffset t ) =>
+    public static string ToShortDateLocal ( this DateTimeOffset t ) =>
         t.LocalDateTime.ToString(ReturnShortDatePattern() , CultureInfo.CurrentCulture);
 
-    public static string ToShortDateLocal ( DateTime? t) =>
+    public static string ToShortDateLocal ( this DateTime? t) =>
         t.HasValue
             ? ToShortDateLocal(t.Value)
             : "";
-    public static string ToShortDateLocal ( DateTimeOffset? t ) =>
+    public static string ToShortDateLocal ( this DateTimeOffset? t ) =>
         t.HasValue
             ? ToShortDateLocal(t.Value)
             : "";

@@ -160,7 +160,7 @@ namespace ELLEDEX.Blazor.Consumer.Site.Client.ViewModels
             DevicePlanModel obj = devicePlanModel;
             // Monthly plans get no saved percentage; for annual plans with no matching monthly
             // plan the helper receives null.
-            double? savedPercentage = (dataPlan.IsAnnual ? new double?(SubscriptionHelper.CalculateAnnualDiscountPercentage(cameraPlans.FirstOrDefault((DevicePlan m) => m.AnnualPlanId == dataPlan.Id && !m.IsAnnual), 0)) : null);
+            double? savedPercentage = (dataPlan.IsAnnual ? SubscriptionHelper.CalculateAnnualDiscountPercentage(cameraPlans.FirstOrDefault((DevicePlan m) => m.AnnualPlanId == dataPlan.Id && !m.IsAnnual), 0) : null);
             obj.SavedPercentage = savedPercentage;
             devicePlanModel.Description = GetFeatures(dataPlan);
             if (devicePlanModel.IsAnnual)

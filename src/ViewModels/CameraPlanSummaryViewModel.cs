@@ -102,7 +102,7 @@ namespace ELLEDEX.Blazor.Consumer.Site.Client.ViewModels
                 {
                     _layoutType = string.Equals(layout, LayoutType.Web.ToString(), StringComparison.OrdinalIgnoreCase)
                         ? LayoutType.Web
-                        : LayoutType.Phone;
+                        : LayoutType.Mobile;
                 }
 
                 GetAllDevicePlansResponse result = await subscriptionClient.GetAllDevicePlansAsync("L");

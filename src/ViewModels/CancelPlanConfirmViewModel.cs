@@ -8,6 +8,7 @@ using ELLEDEX.Blazor.Consumer.Site.Client.Services;
 using ELLEDEX.Blazor.Consumer.Site.Client.Shared;
 using ELLEDEX.Blazor.Consumer.Site.OpenApiClients.CoreConsumerApi;
 using ELLEDEX.Blazor.Consumer.Site.OpenApiClients.CoreSubscriptionApi;
+using DialogService = ELLEDEX.Blazor.Consumer.Site.Client.Services.DialogService;
 
 namespace ELLEDEX.Blazor.Consumer.Site.Client.ViewModels;
 
@@ -196,7 +197,7 @@ public class CancelPlanConfirmViewModel : AuthenticatedBaseViewModel
             {
                 // Hunt-planning plans call no API here; the local confirmation text is shown and
                 // OK leads to the plan info page.
-                _dialogService.ShowDialogAsync(PopUpAlertBodyMock, PopUpAlertTitleMock, DialogService.MessageButton.OK, NavigateToPlanInfoPageCallback, AppType == "web" ? DialogService.LayoutType.WebFix : DialogService.LayoutType.FormSheet);
+                _dialogService.ShowDialogAsync(PopUpAlertBodyMock, PopUpAlertTitleMock, DialogService.MessageButton.OK, NavigateToPlanInfoPageCallback, AppType == "web" ? DialogService.LayoutType.Web : DialogService.LayoutType.Mobile);
             }
             else
             {
@@ -211,7 +212,7 @@ public class CancelPlanConfirmViewModel : AuthenticatedBaseViewModel
                 {
                     // Layout follows the app type: web gets the fixed web layout, everything else
                     // the form-sheet layout.
-                    _dialogService.ShowDialogAsync(cancellationResponse.PopUp.AlertBody, cancellationResponse.PopUp.AlertTitle, DialogService.MessageButton.OK, NavigateToManagePlanPageCallback, AppType == "web" ? DialogService.LayoutType.WebFix : DialogService.LayoutType.FormSheet);
+                    _dialogService.ShowDialogAsync(cancellationResponse.PopUp.AlertBody, cancellationResponse.PopUp.AlertTitle, DialogService.MessageButton.OK, NavigateToManagePlanPageCallback, AppType == "web" ? DialogService.LayoutType.Web : DialogService.LayoutType.Mobile);
                 }
             }
         }

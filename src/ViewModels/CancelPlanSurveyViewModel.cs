@@ -181,7 +181,7 @@ public class CancelPlanSurveyViewModel : AuthenticatedBaseViewModel
             return;
         }
 
-        _navigationManager.OpenDeepLink(RedirectToMobileWorkflow.GetKeepPlanPath());
+        _navigationManager.OpenDeepLink(RedirectToMobileWorkflow.GetKeepPlanPath(true));
     }
 
     public override bool HandleCustomBack()

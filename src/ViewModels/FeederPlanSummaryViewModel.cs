@@ -14,6 +14,7 @@ using ELLEDEX.Blazor.Consumer.Site.OpenApiClients;
 using ELLEDEX.Blazor.Consumer.Site.OpenApiClients.CoreSubscriptionApi;
 using Mapster;
 using Microsoft.Extensions.Localization;
+using DialogService = ELLEDEX.Blazor.Consumer.Site.Client.Services.DialogService;
 
 namespace ELLEDEX.Blazor.Consumer.Site.Client.ViewModels;
 

@@ -128,4 +128,44 @@ public partial class GenericCollectionComponent<TViewModel> : AuthenticatedCompo
         builder.AddAttribute(6, "ChildContent", new RenderFragment(BuildCollectionContent));
         builder.CloseComponent();
     }
+
+    /// <summary>
+    /// Renders the toolbar and either the collection cards or the empty state inside the page
+    /// container.
+    /// </summary>
+    private void BuildCollectionContent(RenderTreeBuilder builder)
+    {
+        builder.OpenElement(7, "div");
+        builder.AddAttribute(8, "data-testid", CollectionPageContainer);
+        builder.OpenComponent<GalleryToolbar>(9);
+        builder.AddComponentParameter(10, "DisableAllButtons", ViewModel.IsBusy);
+        builder.AddComponentParameter(11, "ShowSearchBox", ToolbarOptions.ShowSearchBox);
+        builder.AddComponentParameter(12, "ShowSortButton", ToolbarOptions.ShowSortButton);
+        builder.AddComponentParameter(13, "ShowAddButton", ToolbarOptions.ShowAddButton);
+        builder.AddComponentParameter(14, "ShowFilterButton", ToolbarOptions.ShowFilterButton);
+        builder.AddComponentParameter(15, "ShowGridViewButton", ToolbarOptions.ShowGridViewButton);
+        builder.AddComponentParameter(16, "ShowSelectAllButton", ToolbarOptions.ShowSelectAllButton);
+        builder.AddComponentParameter(17, "OnSearchTextChanged", EventCallback.Factory.Create<string>(this, ViewModel.HandleSearchChanged));
+        builder.CloseComponent();
+
+        if (!ViewModel.IsBusy)
+        {
+            if (ViewModel.Items != null && ViewModel.Items.Any())
+            {
+                builder.OpenComponent<CollectionListComponent.CollectionListComponent>(18);
+                builder.AddComponentParameter(19, "Items", ViewModel.Items);
+                builder.AddComponentParameter(20, "OnThumbnailClick", OnItemSelected);
+                builder.CloseComponent();
+            }
+            else
+            {
+                builder.OpenComponent<EmptyCollectionState>(21);
+                builder.AddComponentParameter(22, "Title", Loc[Title].Value);
+                builder.AddComponentParameter(23, "OnButtonClick", OnButtonClick);
+                builder.CloseComponent();
+            }
+        }
+
+        builder.CloseElement();
+    }
 }

@@ -111,6 +111,17 @@ public partial class GenericCollectionDetailsComponent<TViewModel> : Authenticat
     }
 
     /// <summary>
+    /// Wraps the details content in the page container.
+    /// </summary>
+    private void BuildPageErrorContent(RenderTreeBuilder builder)
+    {
+        builder.OpenElement(7, "div");
+        builder.AddAttribute(8, "data-testid", CollectionPageContainer);
+        BuildCollectionDetailsContent(builder);
+        builder.CloseElement();
+    }
+
+    /// <summary>
     /// Renders the collection header, the toolbar and either the grouped images or the empty state.
     /// </summary>
     private void BuildCollectionDetailsContent(RenderTreeBuilder builder)

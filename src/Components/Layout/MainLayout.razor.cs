@@ -119,11 +119,7 @@ public class MainLayout : LayoutComponentBase
             __builder.OpenComponent<Shared.ActivateDeviceModal>(47);
             __builder.CloseComponent();
             __builder.AddMarkupContent(48, "\r\n\r\n\r\n");
-            // Spinner shows right away and is polled every 250 ms after a 100 ms delay; it hides
-            // once the body has content. A hide less than 400 ms after a show is deferred to fill
-            // out 400 ms, e.g. hiding at 150 ms waits another 250 ms. The polling never stops, so
-            // the spinner reappears whenever the body is emptied again.
-            __builder.AddMarkupContent(49, "<script b-1w7c7xt6rm>\r\n    let spinnerTimer;\r\n    let minSpinnerTime = 400;\r\n    let spinnerStartTime;\r\n\r\n    function showSpinner() {\r\n      var spinnerContainer = document.getElementById('spinnerContainer');\r\n      if (spinnerContainer) {\r\n        spinnerContainer.style.display = 'flex';\r\n        spinnerStartTime = Date.now();\r\n      }\r\n    }\r\n\r\n    function hideSpinner() {\r\n      var spinnerContainer = document.getElementById('spinnerContainer');\r\n      if (spinnerContainer) {\r\n        let currentTime = Date.now();\r\n        let elapsedTime = currentTime - spinnerStartTime;\r\n        if (elapsedTime < minSpinnerTime) {\r\n          clearTimeout(spinnerTimer);\r\n          spinnerTimer = setTimeout(() => {\r\n            spinnerContainer.style.display = 'none';\r\n          }, minSpinnerTime - elapsedTime);\r\n        } else {\r\n          spinnerContainer.style.display = 'none';\r\n        }\r\n      }\r\n    }\r\n\r\n    function checkSpinnerVisibility() {\r\n      var bodyContent = document.getElementById('bodyContent');\r\n      if (bodyContent) {\r\n        if (bodyContent.children.length > 0) {\r\n          hideSpinner();\r\n        } else {\r\n          showSpinner();\r\n        }\r\n      }\r\n    }\r\n\r\n    showSpinner();\r\n\r\n    setTimeout(() => {\r\n      checkSpinnerVisibility();\r\n      setInterval(checkSpinnerVisibility, 250);\r\n    }, 100);\r\n\r\n    window.addEventListener('DOMContentLoaded', checkSpinnerVisibility);\r\n</script>");
+            // The spinner script (show/hide #spinnerContainer while #bodyContent is empty) is wwwroot/scripts/site.js.
         }
     }
 

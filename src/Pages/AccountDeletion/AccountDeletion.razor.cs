@@ -8,7 +8,6 @@ using ELLEDEX.Blazor.Consumer.Site.Client.Components.Layout;
 using ELLEDEX.Blazor.Consumer.Site.Client.Components.Shared;
 using ELLEDEX.Blazor.Consumer.Site.Client.Models;
 using ELLEDEX.Blazor.Consumer.Site.Client.Resources;
-using ELLEDEX.Blazor.Consumer.Site.Client.Services.v1_0;
 using ELLEDEX.Blazor.Consumer.Site.Client.Shared;
 using ELLEDEX.Blazor.Consumer.Site.Client.ViewModels.AccountDeletion;
 

@@ -4,7 +4,6 @@ using ELLEDEX.Blazor.Consumer.Site.Client.Models;
 using ELLEDEX.Blazor.Consumer.Site.Client.Pages.DevicesPage.DeviceInfoCard;
 using ELLEDEX.Blazor.Consumer.Site.Client.Pages.DevicesPage.FeederLevelInfoCard;
 using ELLEDEX.Blazor.Consumer.Site.Client.Shared;
-using ELLEDEX.Blazor.Consumer.Site.Client.Utils;
 using ELLEDEX.Blazor.Consumer.Site.Client.ViewModels.DevicesPage;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Web;

@@ -1,6 +1,7 @@
 using ELLEDEX.Blazor.Consumer.Site.Client.Components;
 using ELLEDEX.Blazor.Consumer.Site.Client.Components.Shared;
 using ELLEDEX.Blazor.Consumer.Site.Client.Models.NotificationSettings;
+using Notification = ELLEDEX.Blazor.Consumer.Site.Client.Models.NotificationSettings.Notification;
 using ELLEDEX.Blazor.Consumer.Site.Client.Resources;
 using ELLEDEX.Blazor.Consumer.Site.Client.Shared;
 using Microsoft.AspNetCore.Components;

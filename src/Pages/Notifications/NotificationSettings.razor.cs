@@ -10,11 +10,10 @@ using Microsoft.AspNetCore.Components.Sections;
 using Microsoft.AspNetCore.Components.Web;
 using Microsoft.Extensions.Localization;
 using ELLEDEX.Blazor.Consumer.Site.Client.Resources;
-using ELLEDEX.Blazor.Consumer.Site.Client.Pages.MyAccount;
-using ELLEDEX.Blazor.Consumer.Site.Client.Extentions;
 using ELLEDEX.Blazor.Consumer.Site.Client.Components.Layout;
 using ELLEDEX.Blazor.Consumer.Site.Client.Components.Shared;
 using ELLEDEX.Blazor.Consumer.Site.Client.Models.NotificationSettings;
+using Notification = ELLEDEX.Blazor.Consumer.Site.Client.Models.NotificationSettings.Notification;
 
 namespace ELLEDEX.Blazor.Consumer.Site.Client.Pages.Notifications
 {

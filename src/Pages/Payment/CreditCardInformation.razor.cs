@@ -65,14 +65,14 @@ public partial class CreditCardInformation : AuthenticatedComponent<CreditCardIn
 			// EditContext, and replacing that object resets validation state.
 			childBuilder.AddComponentParameter(15, "Model", ((object)(ViewModel.CreditCard)));
 			childBuilder.AddAttribute(16, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment<Microsoft.AspNetCore.Components.Forms.EditContext>)((context) => (formBuilder) => {
-				formBuilder.OpenComponent<global::ELLEDEX.Blazor.Consumer.Site.Client.Components.Payment.CreditCardInformationCard<CreditCardModel>>(17);
+				formBuilder.OpenComponent<global::ELLEDEX.Blazor.Consumer.Site.Client.Components.CreditCardInformationCard<CreditCardModel>>(17);
 				formBuilder.AddComponentParameter(18, "Title", (string)((global::Microsoft.Extensions.Localization.IStringLocalizer)Loc)["CardDetails"]);
-				formBuilder.AddComponentParameter(19, "Model", (object)ViewModel.CreditCard);
-				formBuilder.AddComponentParameter(20, "CreditCardInformation", true);
-				formBuilder.AddComponentParameter(21, "UseOnFile", ViewModel.UseCreditCardOnFile);
+				formBuilder.AddComponentParameter(19, "Item", (object)ViewModel.CreditCard);
+				formBuilder.AddComponentParameter(20, "IsDisabled", ViewModel.UseCreditCardOnFile);
+				formBuilder.AddComponentParameter(21, "IsChecked", ViewModel.UseCreditCardOnFile);
 				// Toggling the stored-card choice goes to the view model, which decides whether
 				// the payment frame below is shown.
-				formBuilder.AddComponentParameter(22, "UseOnFileChanged", global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<System.Boolean>(this, ViewModel.CardOnFileChanged));
+				formBuilder.AddComponentParameter(22, "OnUseCardOnFileToggle", global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<System.Boolean>(this, ViewModel.CardOnFileChanged));
 				formBuilder.CloseComponent();
 				formBuilder.AddMarkupContent(23, "\n\t\t\t");
 				formBuilder.OpenElement(24, "div");

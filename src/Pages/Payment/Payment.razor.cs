@@ -72,14 +72,14 @@ public partial class Payment : AuthenticatedComponent<CreditCardPaymentViewModel
 				formBuilder.OpenComponent<global::Microsoft.AspNetCore.Components.Forms.DataAnnotationsValidator>(17);
 				formBuilder.CloseComponent();
 				formBuilder.AddMarkupContent(18, "\n\t\t\t");
-				formBuilder.OpenComponent<global::ELLEDEX.Blazor.Consumer.Site.Client.Components.Payment.CreditCardInformationCard<CreditCardModel>>(19);
+				formBuilder.OpenComponent<global::ELLEDEX.Blazor.Consumer.Site.Client.Components.CreditCardInformationCard<CreditCardModel>>(19);
 				formBuilder.AddComponentParameter(20, "Title", (string)((global::Microsoft.Extensions.Localization.IStringLocalizer)Loc)["CardDetails"]);
-				formBuilder.AddComponentParameter(21, "Model", (object)ViewModel.CreditCard);
-				formBuilder.AddComponentParameter(22, "CreditCardInformation", true);
-				formBuilder.AddComponentParameter(23, "UseOnFile", ViewModel.UseCreditCardOnFile);
+				formBuilder.AddComponentParameter(21, "Item", (object)ViewModel.CreditCard);
+				formBuilder.AddComponentParameter(22, "IsDisabled", ViewModel.UseCreditCardOnFile);
+				formBuilder.AddComponentParameter(23, "IsChecked", ViewModel.UseCreditCardOnFile);
 				// Here toggling the stored card opens the billing address step rather than
 				// reloading card data.
-				formBuilder.AddComponentParameter(24, "UseOnFileChanged", global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<System.Boolean>(this, ViewModel.OpenBillingAddress));
+				formBuilder.AddComponentParameter(24, "OnUseCardOnFileToggle", global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<System.Boolean>(this, ViewModel.OpenBillingAddress));
 				formBuilder.CloseComponent();
 				formBuilder.AddMarkupContent(25, "\n\t\t\t");
 				formBuilder.OpenElement(26, "div");

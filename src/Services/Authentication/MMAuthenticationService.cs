@@ -3,7 +3,6 @@ using Microsoft.AspNetCore.Components.WebAssembly.Authentication;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.Localization;
 using ELLEDEX.Blazor.Consumer.Site.Client.Resources;
-using ELLEDEX.Blazor.Consumer.Site.Client.Services.Options;
 using ELLEDEX.Blazor.Consumer.Site.OpenApiClients.CoreConsumerApi;
 using ELLEDEX.Blazor.Consumer.Site.OpenApiClients.ServerServices;
 

@@ -4,13 +4,6 @@ namespace ELLEDEX.Blazor.Consumer.Site.Client.Services.DialogService
     /// Relays an activation dialog request with device model and serial number. The callback is
     /// passed to the dialog host to invoke.
     /// </summary>
-    public interface IActivateDeviceDialogService
-    {
-        event Action<string, string, Action> Show;
-
-        void ShowComponentDialog(string model, string serialNumber, Action callback);
-    }
-
     public class ActivateDeviceDialogService : IActivateDeviceDialogService
     {
         public event Action<string, string, Action> Show;

@@ -12,6 +12,7 @@ using ELLEDEX.Blazor.Consumer.Site.OpenApiClients.CoreConsumerApi;
 using System.ComponentModel.DataAnnotations;
 using System.Text.RegularExpressions;
 using System.Web;
+using DialogService = ELLEDEX.Blazor.Consumer.Site.Client.Services.DialogService;
 
 namespace ELLEDEX.Blazor.Consumer.Site.Client.ViewModels.DeviceActivation
 {

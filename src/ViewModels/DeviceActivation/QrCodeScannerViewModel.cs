@@ -11,6 +11,7 @@ using System.Collections.Specialized;
 using System.Web;
 using ELLEDEX.Blazor.Consumer.Site.OpenApiClients.CoreConsumerApi;
 using Microsoft.Extensions.Configuration;
+using DialogService = ELLEDEX.Blazor.Consumer.Site.Client.Services.DialogService;
 
 namespace ELLEDEX.Blazor.Consumer.Site.Client.ViewModels.DeviceActivation
 {
@@ -34,6 +35,27 @@ namespace ELLEDEX.Blazor.Consumer.Site.Client.ViewModels.DeviceActivation
         private ActivateDeviceModel DeviceData { get; set; }
         public string Result { get; set; }
         public bool IsValid { get; private set; }
+
+        public QrCodeScannerViewModel(IProgressService progressService,
+                                      INavigationManager navigationManager,
+                                      IConfiguration configuration,
+                                      IJSRuntime jsRuntime,
+                                      INotificationService notificationService,
+                                      ICoreConsumerApiClient client,
+                                      IStringLocalizer<App> localizer,
+                                      IBrowserHelper browserHelper,
+                                      IDialogService dialogService) :
+                                      base(progressService, navigationManager, browserHelper)
+        {
+            _navigationManager = navigationManager;
+            _configuration = configuration;
+            _jsRuntime = jsRuntime;
+            _notificationService = notificationService;
+            _coreConsumerApiClient = client;
+            _localizer = localizer;
+            _dialogService = dialogService;
+            DeviceData = ActivateDeviceModel.Empty();
+        }
 
         public override async Task OnAfterRenderAsync(bool firstRender)
         {

@@ -8,7 +8,6 @@ using ELLEDEX.Blazor.Consumer.Site.Client.Services;
 using ELLEDEX.Blazor.Consumer.Site.Client.Shared;
 using ELLEDEX.Blazor.Consumer.Site.OpenApiClients.CoreConsumerApi;
 using Microsoft.Extensions.Localization;
-using ELLEDEX.Blazor.Consumer.Site.Client.Components.Dialogs;
 using Microsoft.AspNetCore.Components.Forms;
 using Newtonsoft.Json;
 

@@ -9,6 +9,7 @@ using ELLEDEX.Blazor.Consumer.Site.Client.Services;
 using ELLEDEX.Blazor.Consumer.Site.Client.Shared;
 using ELLEDEX.Blazor.Consumer.Site.OpenApiClients.CoreConsumerApi;
 using ELLEDEX.Blazor.Consumer.Site.OpenApiClients.CoreSubscriptionApi;
+using DialogService = ELLEDEX.Blazor.Consumer.Site.Client.Services.DialogService;
 
 namespace ELLEDEX.Blazor.Consumer.Site.Client.ViewModels.DevicesPage;
 
@@ -77,7 +78,7 @@ public class DevicesPageViewModel : WebViewModel
                     {localizer["UndoSubscriptionCancellation"] + DateConverter.ConvertDate(device.Subscription!.EndOnDate, "ELLEDEX/DD/YY", configuration, false)}
                 </div>
             </div>";
-        var options = new DialogService.DialogOptions(new[]
+        var options = new DialogService.DialogOptions(new string[]
         {
             localizer["YesUndoCancellation"],
             localizer["StayCanceled"]

@@ -4,7 +4,6 @@ using System.IO;
 using System.Threading.Tasks;
 using ELLEDEX.Blazor.Consumer.Site.Client.Services;
 using ELLEDEX.Blazor.Consumer.Site.Client.Shared;
-using ELLEDEX.Blazor.Consumer.Site.Client.Shared.OpenIdProvider;
 using ELLEDEX.Blazor.Consumer.Site.Client.Resources;
 using ELLEDEX.Blazor.Consumer.Site.Client.Models;
 using Microsoft.Extensions.Localization;

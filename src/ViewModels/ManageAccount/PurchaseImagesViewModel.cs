@@ -12,13 +12,13 @@ using ELLEDEX.Blazor.Consumer.Site.Client.Common;
 using ELLEDEX.Blazor.Consumer.Site.Client.Resources;
 using ELLEDEX.Blazor.Consumer.Site.Client.Services;
 using ELLEDEX.Blazor.Consumer.Site.Client.Shared;
-using ELLEDEX.Blazor.Consumer.Site.Client.Shared.OpenIdProvider;
 using ELLEDEX.Blazor.Consumer.Site.Client.Models;
 
 using ELLEDEX.Blazor.Consumer.Site.OpenApiClients.CoreConsumerApi;
 using ELLEDEX.Blazor.Consumer.Site.OpenApiClients.CoreSubscriptionApi;
 
 using ActiveCamera = ELLEDEX.Blazor.Consumer.Site.OpenApiClients.CoreConsumerApi.ActiveCamera;
+using DialogService = ELLEDEX.Blazor.Consumer.Site.Client.Services.DialogService;
 
 namespace ELLEDEX.Blazor.Consumer.Site.Client.ViewModels.ManageAccount;
 

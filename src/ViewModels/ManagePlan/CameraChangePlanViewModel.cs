@@ -10,6 +10,7 @@ using Microsoft.Extensions.Localization;
 using ELLEDEX.Blazor.Consumer.Site.OpenApiClients.CoreConsumerApi;
 using ELLEDEX.Blazor.Consumer.Site.OpenApiClients.CoreSubscriptionApi;
 using ELLEDEX.Blazor.Consumer.Site.OpenApiClients.ServerServices;
+using DialogService = ELLEDEX.Blazor.Consumer.Site.Client.Services.DialogService;
 
 namespace ELLEDEX.Blazor.Consumer.Site.Client.ViewModels.ManagePlan
 {

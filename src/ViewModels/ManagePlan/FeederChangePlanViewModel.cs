@@ -100,7 +100,7 @@ namespace ELLEDEX.Blazor.Consumer.Site.Client.ViewModels.ManagePlan
             // missing plan on either side, goes straight to confirmation.
             if (SelectedPlan?.Price > CurrentPlan?.Price)
             {
-                var dialogOptions = new DialogOptions(new[] { _localizer["YesProceedWithActualPlan"], _localizer["NoChooseAnotherPlan"] }, true);
+                var dialogOptions = new DialogOptions(new string[] { _localizer["YesProceedWithActualPlan"], _localizer["NoChooseAnotherPlan"] }, true);
                 _dialogService.ShowDialogAsync(_localizer["FeederChangePlanConfirmationMessage"],
                                           _localizer["FeederChangePlanConfirmationTitle"],
                                           MessageButton.YesNo,

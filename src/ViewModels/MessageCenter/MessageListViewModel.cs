@@ -8,6 +8,7 @@ namespace ELLEDEX.Blazor.Consumer.Site.Client.ViewModels.MessageCenter
     using ELLEDEX.Blazor.Consumer.Site.Client.Services;
     using ELLEDEX.Blazor.Consumer.Site.Client.Shared;
     using ELLEDEX.Blazor.Consumer.Site.OpenApiClients.CoreConsumerApi;
+    using DialogService = ELLEDEX.Blazor.Consumer.Site.Client.Services.DialogService;
 
     /// <summary>
     /// Provides data and operations for managing the message center view, including handling message selection,

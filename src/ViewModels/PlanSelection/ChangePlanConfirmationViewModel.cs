@@ -7,7 +7,6 @@ using Microsoft.Extensions.Localization;
 
 using ELLEDEX.Blazor.Consumer.Site.Client.Common;
 using ELLEDEX.Blazor.Consumer.Site.Client.Models;
-using ELLEDEX.Blazor.Consumer.Site.Client.Models.Subscription;
 using ELLEDEX.Blazor.Consumer.Site.Client.Resources;
 using ELLEDEX.Blazor.Consumer.Site.Client.Services;
 using ELLEDEX.Blazor.Consumer.Site.Client.Shared;

@@ -15,6 +15,7 @@ using ELLEDEX.Blazor.Consumer.Site.Client.Shared;
 using ELLEDEX.Blazor.Consumer.Site.OpenApiClients.CoreConsumerApi;
 using ELLEDEX.Blazor.Consumer.Site.OpenApiClients.CoreSubscriptionApi;
 using ELLEDEX.Blazor.Consumer.Site.OpenApiClients.ServerServices;
+using DialogService = ELLEDEX.Blazor.Consumer.Site.Client.Services.DialogService;
 
 namespace ELLEDEX.Blazor.Consumer.Site.Client.ViewModels.PlanSelection
 {
@@ -243,7 +244,7 @@ namespace ELLEDEX.Blazor.Consumer.Site.Client.ViewModels.PlanSelection
                 // Only "web", compared without regard to case, selects the web layout. Any other
                 // non-empty value selects mobile_native. An empty or missing value keeps the
                 // current LayoutType.
-                LayoutType = string.Equals(layoutTypeParam, DialogService.LayoutType.web.ToString(), StringComparison.OrdinalIgnoreCase) ? DialogService.LayoutType.web : DialogService.LayoutType.mobile_native;
+                LayoutType = string.Equals(layoutTypeParam, DialogService.LayoutType.Web.ToString(), StringComparison.OrdinalIgnoreCase) ? DialogService.LayoutType.Web : DialogService.LayoutType.Mobile;
             }
             // The presence of the "Meid" key in local storage alone decides between the device
             // activation flow and the subscription flow. The receipt page makes the same check, so
@@ -594,7 +595,7 @@ namespace ELLEDEX.Blazor.Consumer.Site.Client.ViewModels.PlanSelection
             }
             if (!string.IsNullOrEmpty(layoutTypeParam))
             {
-                LayoutType = string.Equals(layoutTypeParam, DialogService.LayoutType.web.ToString(), StringComparison.OrdinalIgnoreCase) ? DialogService.LayoutType.web : DialogService.LayoutType.mobile_native;
+                LayoutType = string.Equals(layoutTypeParam, DialogService.LayoutType.Web.ToString(), StringComparison.OrdinalIgnoreCase) ? DialogService.LayoutType.Web : DialogService.LayoutType.Mobile;
             }
 
             // The same "Meid" check as the summary page picks between the device receipt and the

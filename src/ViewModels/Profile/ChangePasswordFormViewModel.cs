@@ -7,6 +7,7 @@ using ELLEDEX.Blazor.Consumer.Site.Client.Shared;
 using Microsoft.Extensions.Localization;
 using System.Text.RegularExpressions;
 using Constants = ELLEDEX.Blazor.Consumer.Site.Client.Common.Constants;
+using DialogService = ELLEDEX.Blazor.Consumer.Site.Client.Services.DialogService;
 
 namespace ELLEDEX.Blazor.Consumer.Site.Client.ViewModels.Profile;
 

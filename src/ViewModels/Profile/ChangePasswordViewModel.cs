@@ -5,6 +5,7 @@ using ELLEDEX.Blazor.Consumer.Site.Client.Services;
 using ELLEDEX.Blazor.Consumer.Site.Client.Shared;
 using ELLEDEX.Blazor.Consumer.Site.OpenApiClients.CoreConsumerApi;
 using Microsoft.Extensions.Localization;
+using DialogService = ELLEDEX.Blazor.Consumer.Site.Client.Services.DialogService;
 
 namespace ELLEDEX.Blazor.Consumer.Site.Client.ViewModels.Profile;
 /// <summary>

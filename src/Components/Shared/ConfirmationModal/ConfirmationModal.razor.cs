@@ -3,7 +3,7 @@ using ELLEDEX.Blazor.Consumer.Site.Client.Services;
 using ELLEDEX.Blazor.Consumer.Site.Client.Shared;
 using Microsoft.AspNetCore.Components;
 using Microsoft.Extensions.Localization;
-using static ELLEDEX.Blazor.Consumer.Site.Client.Services.DialogService;
+using ELLEDEX.Blazor.Consumer.Site.Client.Services.DialogService;
 
 namespace ELLEDEX.Blazor.Consumer.Site.Client.Components.Shared.ConfirmationModal
 {
@@ -75,7 +75,7 @@ namespace ELLEDEX.Blazor.Consumer.Site.Client.Components.Shared.ConfirmationModa
                 Message = args.Message;
                 ButonOptions = args.Button;
                 ButtonsOnTop = args.ButtonsOnTop;
-                // The Style parameter is overwritten per dialog, so each request picks the App or
+                // The Style parameter is overwritten per dialog, so each request picks the Mobile or
                 // Web layout.
                 Style = args.Style;
                 ApplyButtonCaptions(args);
@@ -93,7 +93,7 @@ namespace ELLEDEX.Blazor.Consumer.Site.Client.Components.Shared.ConfirmationModa
         {
             YesCaption = Loc[nameof(App.Yes)];
             NoCaption = Loc[nameof(App.No)];
-            OkCaption = Loc[nameof(App.OK)];
+            OkCaption = Loc[nameof(App.Ok)];
 
             if (args.ButtonCaption is not null && args.ButtonCaption.Any())
             {
@@ -110,7 +110,7 @@ namespace ELLEDEX.Blazor.Consumer.Site.Client.Components.Shared.ConfirmationModa
                     case MessageButton.OK:
                         OkCaption = args.ButtonCaption.Length > 0
                             ? Loc[args.ButtonCaption[0]]
-                            : Loc[nameof(App.OK)];
+                            : Loc[nameof(App.Ok)];
                         break;
                     default:
                         break;

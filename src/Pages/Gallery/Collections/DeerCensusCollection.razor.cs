@@ -2,7 +2,6 @@ using Microsoft.AspNetCore.Components;
 using ELLEDEX.Blazor.Consumer.Site.Client.Components.Gallery;
 using ELLEDEX.Blazor.Consumer.Site.Client.Models.Gallery;
 using ELLEDEX.Blazor.Consumer.Site.Client.ViewModels.Gallery;
-using ELLEDEX.Blazor.Consumer.Site.OpenApiClients.GalleryApis;
 
 namespace ELLEDEX.Blazor.Consumer.Site.Client.Pages.Gallery.Collections
 {

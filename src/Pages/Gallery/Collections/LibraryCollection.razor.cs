@@ -1,10 +1,7 @@
-using ELLEDEX.Blazor.Consumer.Site.Client.Account.Application;
 using ELLEDEX.Blazor.Consumer.Site.Client.Models.Gallery;
 using ELLEDEX.Blazor.Consumer.Site.Client.Shared;
-using ELLEDEX.Blazor.Consumer.Site.Client.ViewModels.Account;
 using ELLEDEX.Blazor.Consumer.Site.Client.ViewModels.Gallery;
 using Microsoft.AspNetCore.Components;
-using ELLEDEX.Blazor.Consumer.Site.Client.Services.Abstractions;
 using Microsoft.Extensions.Localization;
 using ELLEDEX.Blazor.Consumer.Site.Client.Resources;
 

@@ -6,7 +6,6 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.Extensions.Localization;
 using ELLEDEX.Blazor.Consumer.Site.Client.Resources;
 using System.Threading.Tasks;
-using ELLEDEX.Blazor.Consumer.Site.Client.Utils;
 
 namespace ELLEDEX.Blazor.Consumer.Site.Client.Pages.Gallery.Collections;
 

@@ -15,7 +15,7 @@ namespace ELLEDEX.Blazor.Consumer.Site.Client.Pages.ManagePlan.ChangePlan
     /// SubscriptionId is always a parsed value here.
     /// </summary>
     [Route("/change-plan-confirmation/{SubscriptionId:long}")]
-    [RenderModeInteractiveWebAssembly(prerender: false)]
+    [ChangePlanConfirmation.WebAssemblyWithoutPrerendering]
     public class ChangePlanConfirmation : AuthenticatedComponent<ChangePlanConfirmationViewModel>
     {
         [Parameter]
@@ -243,6 +243,11 @@ namespace ELLEDEX.Blazor.Consumer.Site.Client.Pages.ManagePlan.ChangePlan
             builder.AddAttribute(sequence + 4, CssScope);
             builder.AddContent(sequence + 5, text);
             builder.CloseElement();
+        }
+
+        private sealed class WebAssemblyWithoutPrerenderingAttribute : RenderModeAttribute
+        {
+            public override IComponentRenderMode Mode => new InteractiveWebAssemblyRenderMode(prerender: false);
         }
     }
 }

@@ -2,7 +2,6 @@
 
 namespace ELLEDEX.Blazor.Consumer.Site.Client.Pages.ManagePlan.PurchaseImages
 {
-    using ELLEDEX.Blazor.Consumer.Site.Client.Components.Common.Dialog;
     using ELLEDEX.Blazor.Consumer.Site.Client.Models;
     using ELLEDEX.Blazor.Consumer.Site.Client.Resources;
     using ELLEDEX.Blazor.Consumer.Site.Client.Services;

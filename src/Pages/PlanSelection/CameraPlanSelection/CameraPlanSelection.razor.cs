@@ -11,6 +11,7 @@ using ELLEDEX.Blazor.Consumer.Site.Client.Components.Layout;
 using ELLEDEX.Blazor.Consumer.Site.Client.Components.Shared;
 using ELLEDEX.Blazor.Consumer.Site.Client.Components.Shared.TabToggle;
 using ELLEDEX.Blazor.Consumer.Site.Client.Models;
+using ELLEDEX.Blazor.Consumer.Site.Client.Components.DevicePlanSelectionCard;
 using ELLEDEX.Blazor.Consumer.Site.Client.Resources;
 using ELLEDEX.Blazor.Consumer.Site.Client.Shared;
 using ELLEDEX.Blazor.Consumer.Site.Client.ViewModels;
@@ -173,12 +174,12 @@ namespace ELLEDEX.Blazor.Consumer.Site.Client.Pages.PlanSelection.CameraPlanSele
             foreach (DevicePlanModel plan in ViewModel.DisplayedPlans)
             {
                 builder.OpenComponent<DevicePlanSelectionCard<DevicePlanModel>>(50);
-                builder.AddComponentParameter(51, "Plan", plan);
+                builder.AddComponentParameter(51, "Item", plan);
                 builder.AddComponentParameter(52, "IsSelected", ViewModel.SelectedPlan == plan.Id);
                 builder.AddComponentParameter(53, "ShowCanadaPricing", ViewModel.ShowCanadaPricing);
                 // The lambda captures the loop variable, which in a foreach is a fresh variable
                 // per iteration, so each card's badges show its own plan.
-                builder.AddComponentParameter(54, "ChildContent", (RenderFragment)(badges => BuildPlanBadges(badges, plan)));
+                builder.AddComponentParameter(54, "CardFooter", (RenderFragment)(badges => BuildPlanBadges(badges, plan)));
                 builder.CloseComponent();
             }
         }

@@ -6,6 +6,7 @@ using Microsoft.Extensions.Localization;
 using ELLEDEX.Blazor.Consumer.Site.Client.Components;
 using ELLEDEX.Blazor.Consumer.Site.Client.Components.Layout;
 using ELLEDEX.Blazor.Consumer.Site.Client.Models;
+using ELLEDEX.Blazor.Consumer.Site.Client.Components.Shared.SimpleCard;
 using ELLEDEX.Blazor.Consumer.Site.Client.Shared;
 using ELLEDEX.Blazor.Consumer.Site.Client.ViewModels;
 
@@ -90,18 +91,18 @@ public class CameraPlanSummary : AuthenticatedComponent<CameraPlanSummaryViewMod
 
         builder.OpenComponent<SimpleCard<SubscriptionPlan>>(18);
         builder.AddComponentParameter(19, "Item", plan);
-        builder.AddComponentParameter(20, "IsSelected", true);
+        builder.AddComponentParameter(20, "IsChecked", true);
         builder.AddComponentParameter(21, "Title", plan.DisplayName);
-        builder.AddComponentParameter(22, "ChildContent", (RenderFragment)RenderPlanDetails);
+        builder.AddComponentParameter(22, "CardContent", (RenderFragment)RenderPlanDetails);
         builder.CloseComponent();
 
         // The second card uses the same plan but is never marked selected, so only the plan card
         // shows as chosen.
         builder.OpenComponent<SimpleCard<SubscriptionPlan>>(23);
         builder.AddComponentParameter(24, "Item", plan);
-        builder.AddComponentParameter(25, "IsSelected", false);
+        builder.AddComponentParameter(25, "IsChecked", false);
         builder.AddComponentParameter(26, "Title", "Today's Charge");
-        builder.AddComponentParameter(27, "ChildContent", (RenderFragment)RenderTodaysCharge);
+        builder.AddComponentParameter(27, "CardContent", (RenderFragment)RenderTodaysCharge);
         builder.CloseComponent();
 
         OpenScopedElement(builder, 28, "div", "container m-0 mx-auto fixed-bottom buttons-container");

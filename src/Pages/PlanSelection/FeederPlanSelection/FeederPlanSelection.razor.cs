@@ -9,6 +9,7 @@ using Microsoft.AspNetCore.Components.Web;
 using Microsoft.Extensions.Localization;
 using ELLEDEX.Blazor.Consumer.Site.Client.Components.Layout;
 using ELLEDEX.Blazor.Consumer.Site.Client.Models;
+using ELLEDEX.Blazor.Consumer.Site.Client.Components.DevicePlanSelectionCard;
 using ELLEDEX.Blazor.Consumer.Site.Client.Shared;
 using ELLEDEX.Blazor.Consumer.Site.Client.ViewModels;
 
@@ -151,19 +152,19 @@ namespace ELLEDEX.Blazor.Consumer.Site.Client.Pages.PlanSelection.FeederPlanSele
             foreach (var plan in ViewModel.Plans)
             {
                 builder.OpenComponent<DevicePlanSelectionCard<FeederDevicePlanModel>>(43);
-                builder.AddComponentParameter(44, "Plan", plan);
+                builder.AddComponentParameter(44, "Item", plan);
                 builder.AddComponentParameter(45, "IsSelected", ViewModel.SelectedPlan == plan.Id);
-                builder.AddComponentParameter(46, "ChildContent", new RenderFragment(badge => RenderSavings(badge, plan)));
+                builder.AddComponentParameter(46, "CardFooter", new RenderFragment(badge => RenderSavings(badge, plan)));
                 builder.CloseComponent();
             }
         }
 
         /// <summary>
-        /// Fills the card's ChildContent slot with a savings badge for the given plan.
+        /// Fills the card's CardFooter slot with a savings badge for the given plan.
         /// </summary>
         private void RenderSavings(RenderTreeBuilder builder, FeederDevicePlanModel plan)
         {
-            // If SavedPercentage is null, no badge is rendered and the card's ChildContent stays
+            // If SavedPercentage is null, no badge is rendered and the card's CardFooter stays
             // empty.
             if (!plan.SavedPercentage.HasValue)
             {

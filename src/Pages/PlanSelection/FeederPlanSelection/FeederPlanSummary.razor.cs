@@ -8,6 +8,7 @@ using Microsoft.Extensions.Localization;
 using ELLEDEX.Blazor.Consumer.Site.Client.Components.Layout;
 using ELLEDEX.Blazor.Consumer.Site.Client.Components.Shared;
 using ELLEDEX.Blazor.Consumer.Site.Client.Models;
+using ELLEDEX.Blazor.Consumer.Site.Client.Components.Shared.SimpleCard;
 using ELLEDEX.Blazor.Consumer.Site.Client.Resources;
 using ELLEDEX.Blazor.Consumer.Site.Client.Shared;
 using ELLEDEX.Blazor.Consumer.Site.Client.ViewModels;
@@ -115,18 +116,18 @@ namespace ELLEDEX.Blazor.Consumer.Site.Client.Pages.PlanSelection.FeederPlanSele
             // content differ.
             builder.OpenComponent<SimpleCard<SubscriptionPlan>>(27);
             builder.AddComponentParameter(28, "Item", ViewModel.SelectedSubscriptionPlan);
-            builder.AddComponentParameter(29, "IsHighlighted", true);
+            builder.AddComponentParameter(29, "IsChecked", true);
             builder.AddComponentParameter(30, "Title", ViewModel.SelectedSubscriptionPlan.DisplayDescription);
-            builder.AddComponentParameter(31, "ChildContent", (RenderFragment)BuildPlanDetails);
+            builder.AddComponentParameter(31, "CardContent", (RenderFragment)BuildPlanDetails);
             builder.CloseComponent();
 
             builder.OpenComponent<SimpleCard<SubscriptionPlan>>(69);
             builder.AddComponentParameter(70, "Item", ViewModel.SelectedSubscriptionPlan);
-            builder.AddComponentParameter(71, "IsHighlighted", false);
+            builder.AddComponentParameter(71, "IsChecked", false);
             // This title is a fixed literal and, unlike the other labels, is not passed through
             // the localizer.
             builder.AddComponentParameter(72, "Title", "Today's Charge");
-            builder.AddComponentParameter(73, "ChildContent", (RenderFragment)BuildChargeDetails);
+            builder.AddComponentParameter(73, "CardContent", (RenderFragment)BuildChargeDetails);
             builder.CloseComponent();
 
             builder.OpenElement(102, "div");

@@ -111,7 +111,13 @@ namespace ELLEDEX.Blazor.Consumer.Site.Client.Pages.PlanSelection.HPSubscription
                 // expression must all name the same property, or validation and change tracking
                 // fall out of step. The group is typed as int, so every InputRadio inside it must
                 // carry an int value.
-                __Blazor.MM.Blazor.Consumer.Site.Client.Pages.PlanSelection.HPSubscriptionSelection.HPSubscriptionSelection.TypeInference.CreateInputRadioGroup_0<int>(__builder2, 46, 47, "AdvancedPlanOption", 48, AutomationExtensions.GetAutomationId((ComponentBase)this, HP_PLAN_SELECTION_RADIO_GROUP_AUTOMATION_ID), 49, ViewModel.SelectedAdvancedPlan, 50, EventCallback.Factory.Create<int>(this, RuntimeHelpers.CreateInferredEventCallback(this, __value => ViewModel.SelectedAdvancedPlan = __value, ViewModel.SelectedAdvancedPlan)), 51, () => ViewModel.SelectedAdvancedPlan, 52, (RenderFragment)((__builder3) => {
+                __builder2.OpenComponent<InputRadioGroup<int>>(46);
+                __builder2.AddComponentParameter(47, "Name", "AdvancedPlanOption");
+                __builder2.AddAttribute(48, "data-testid", AutomationExtensions.GetAutomationId((ComponentBase)this, HP_PLAN_SELECTION_RADIO_GROUP_AUTOMATION_ID));
+                __builder2.AddComponentParameter(49, "Value", ViewModel.SelectedAdvancedPlan);
+                __builder2.AddComponentParameter(50, "ValueChanged", EventCallback.Factory.Create<int>(this, RuntimeHelpers.CreateInferredEventCallback(this, __value => ViewModel.SelectedAdvancedPlan = __value, ViewModel.SelectedAdvancedPlan)));
+                __builder2.AddComponentParameter(51, "ValueExpression", (System.Linq.Expressions.Expression<Func<int>>)(() => ViewModel.SelectedAdvancedPlan));
+                __builder2.AddComponentParameter(52, "ChildContent", (RenderFragment)((__builder3) => {
                     __builder3.OpenElement(53, "div");
                     __builder3.AddAttribute(54, "class", "d-flex");
                     __builder3.AddAttribute(55, "b-w4wtx5jvlr");
@@ -136,7 +142,12 @@ namespace ELLEDEX.Blazor.Consumer.Site.Client.Pages.PlanSelection.HPSubscription
                     // The radio's id and its value are both the plan id. The label above points at
                     // this id through its for attribute, so clicking the price text checks this
                     // radio. Selecting it stores MockAdvancedPlanId1 in SelectedAdvancedPlan.
-                    __Blazor.MM.Blazor.Consumer.Site.Client.Pages.PlanSelection.HPSubscriptionSelection.HPSubscriptionSelection.TypeInference.CreateInputRadio_1<int>(__builder3, 72, 73, AutomationExtensions.GetAutomationId((ComponentBase)this, HP_PLAN_SELECTION_RADIO_GROUP_FIRST_OPTION_AUTOMATION_ID), 74, ViewModel.MockAdvancedPlanId1, 75, "form-check-input", 76, (object) ViewModel.MockAdvancedPlanId1);
+                    __builder3.OpenComponent<InputRadio<int>>(72);
+                    __builder3.AddAttribute(73, "data-testid", AutomationExtensions.GetAutomationId((ComponentBase)this, HP_PLAN_SELECTION_RADIO_GROUP_FIRST_OPTION_AUTOMATION_ID));
+                    __builder3.AddComponentParameter(74, "Value", ViewModel.MockAdvancedPlanId1);
+                    __builder3.AddAttribute(75, "class", "form-check-input");
+                    __builder3.AddAttribute(76, "id", (object) ViewModel.MockAdvancedPlanId1);
+                    __builder3.CloseComponent();
                     __builder3.CloseElement();
                     __builder3.CloseElement();
                     __builder3.AddMarkupContent(77, "\n                                        ");
@@ -183,7 +194,12 @@ namespace ELLEDEX.Blazor.Consumer.Site.Client.Pages.PlanSelection.HPSubscription
                     // The second option follows the same id and value pattern as the first. The
                     // two plan ids must differ, or both labels target one radio and the group
                     // cannot tell the options apart.
-                    __Blazor.MM.Blazor.Consumer.Site.Client.Pages.PlanSelection.HPSubscriptionSelection.HPSubscriptionSelection.TypeInference.CreateInputRadio_2<int>(__builder3, 109, 110, AutomationExtensions.GetAutomationId((ComponentBase)this, HP_PLAN_SELECTION_RADIO_GROUP_SECOND_OPTION_AUTOMATION_ID), 111, ViewModel.MockAdvancedPlanId2, 112, "form-check-input", 113, (object) ViewModel.MockAdvancedPlanId2);
+                    __builder3.OpenComponent<InputRadio<int>>(109);
+                    __builder3.AddAttribute(110, "data-testid", AutomationExtensions.GetAutomationId((ComponentBase)this, HP_PLAN_SELECTION_RADIO_GROUP_SECOND_OPTION_AUTOMATION_ID));
+                    __builder3.AddComponentParameter(111, "Value", ViewModel.MockAdvancedPlanId2);
+                    __builder3.AddAttribute(112, "class", "form-check-input");
+                    __builder3.AddAttribute(113, "id", (object) ViewModel.MockAdvancedPlanId2);
+                    __builder3.CloseComponent();
                     __builder3.CloseElement();
                     __builder3.CloseElement();
                     __builder3.AddMarkupContent(114, "\n                                        ");
@@ -227,6 +243,7 @@ namespace ELLEDEX.Blazor.Consumer.Site.Client.Pages.PlanSelection.HPSubscription
                     __builder3.CloseElement();
                     __builder3.CloseElement();
                 }));
+                __builder2.CloseComponent();
                 __builder2.CloseElement();
                 __builder2.CloseElement();
                 __builder2.AddMarkupContent(140, "\n            ");

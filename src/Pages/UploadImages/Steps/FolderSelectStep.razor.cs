@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Linq.Expressions;
-using ELLEDEX.Blazor.Consumer.Site.Client.Pages.UploadImages.Components;
 using ELLEDEX.Blazor.Consumer.Site.Client.Resources;
 using ELLEDEX.Blazor.Consumer.Site.Client.Shared;
 using ELLEDEX.Blazor.Consumer.Site.Client.ViewModels.UploadImages.Steps;

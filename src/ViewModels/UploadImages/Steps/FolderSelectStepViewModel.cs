@@ -1,7 +1,5 @@
 using Microsoft.Extensions.Localization;
-using ELLEDEX.Blazor.Consumer.Site.Client.Client.Models.Cookies;
 using ELLEDEX.Blazor.Consumer.Site.Client.Models.ImageUpload;
-using ELLEDEX.Blazor.Consumer.Site.Client.Models.UploadImages;
 using ELLEDEX.Blazor.Consumer.Site.Client.Resources;
 using ELLEDEX.Blazor.Consumer.Site.Client.Services;
 using ELLEDEX.Blazor.Consumer.Site.Client.Shared;

@@ -1,6 +1,4 @@
-using ELLEDEX.Blazor.Consumer.Site.Client.Client.Models.Cookies;
 using ELLEDEX.Blazor.Consumer.Site.Client.Shared;
-using ELLEDEX.Blazor.Consumer.Site.Client.ViewModels.FlyOutMenu;
 using System.Threading.Tasks;
 
 namespace ELLEDEX.Blazor.Consumer.Site.Client.ViewModels.UploadImages.Steps
