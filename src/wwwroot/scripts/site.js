@@ -424,19 +424,3 @@ setTimeout(() => {
 }, 100);
 
 window.addEventListener('DOMContentLoaded', checkSpinnerVisibility);
-
-// Moved from RedirectStores.razor (/redirectStore): phones go to their app store.
-document.addEventListener("DOMContentLoaded", function() {
-    if (!/\/redirectStore$/i.test(location.pathname)) return;
-    var isIOS = /iPhone|iPad|iPod/i.test(navigator.userAgent);
-    var isAndroid = /Android/i.test(navigator.userAgent);
-
-    var iosStoreUrl = "itms-apps://itunes.apple.com/app/apple-store/APP_STORE_ID?mt=8";
-    var androidStoreUrl = "https://play.app.goo.gl/?link=https://play.google.com/store/apps/details?id=ANDROID_PACKAGE_ID";
-
-    if (isIOS) {
-        window.location.href = iosStoreUrl;
-    } else if (isAndroid) {
-        window.location.href = androidStoreUrl;
-    }
-});
