@@ -8,7 +8,7 @@ public static class DateExtensions
     {
         if (DateTime.TryParse(date, out DateTime dateObj))
         {
-            return dateObj.ToUniversalTime().ToString("ELLEDEX/dd");
+            return dateObj.ToUniversalTime().ToString("MM/dd");
         }
         return string.Empty;
     }

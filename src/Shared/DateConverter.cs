@@ -15,23 +15,23 @@ public class DateConverter
     {
         var cultureName = CultureInfo.CurrentCulture.Name;
         // The fr-CA patterns put the year first, and all other cultures put it last.
-        string dateFormatCanada = cultureName == "fr-CA" ? "yyyy/ELLEDEX/dd" : "ELLEDEX/dd/yyyy";
-        string dateFormatShortCanada = cultureName == "fr-CA" ? "yy/ELLEDEX/dd" : "ELLEDEX/dd/yy";
+        string dateFormatCanada = cultureName == "fr-CA" ? "yyyy/MM/dd" : "MM/dd/yyyy";
+        string dateFormatShortCanada = cultureName == "fr-CA" ? "yy/MM/dd" : "MM/dd/yy";
         string dateLongFormat = cultureName == "fr-CA" ? "dddd d MMMM yyyy 'à' HH 'h' mm" : "dddd, MMMM d, yyyy 'at' h:mm tt";
         
         string[] formats = new[]
         {
-            "dd/ELLEDEX/yyyy HH:mm:ss",
-            "ELLEDEX/dd/yyyy HH:mm:ss",
-            "dd/ELLEDEX/yyyy",
-            "ELLEDEX/dd/yyyy",
-            "yyyy-ELLEDEX-dd",
-            "yyyy-ELLEDEX-ddTHH:mm:ssZ",
-            "yyyy/ELLEDEX/dd",
-            "dd-ELLEDEX-yyyy",
-            "ELLEDEX-dd-yyyy",
-            "yyyy/ELLEDEX/dd HH:mm:ss",
-            "yyyy-ELLEDEX-dd HH:mm:ss"
+            "dd/MM/yyyy HH:mm:ss",
+            "MM/dd/yyyy HH:mm:ss",
+            "dd/MM/yyyy",
+            "MM/dd/yyyy",
+            "yyyy-MM-dd",
+            "yyyy-MM-ddTHH:mm:ssZ",
+            "yyyy/MM/dd",
+            "dd-MM-yyyy",
+            "MM-dd-yyyy",
+            "yyyy/MM/dd HH:mm:ss",
+            "yyyy-MM-dd HH:mm:ss"
         };
 
         if ( !string.IsNullOrEmpty(date) )
@@ -60,7 +60,7 @@ public class DateConverter
                 "ELLEDEX/DD/YY" => parsedDate.ToString(dateFormatShortCanada),
                 "ELLEDEX/DD/YY UTC" => parsedDateUTC.ToString(dateFormatShortCanada, CultureInfo.InvariantCulture),
                 "ELLEDEX/DD/YYYY HH:mmA UTC" => parsedDateUTC.ToString($"{dateFormatCanada} hh:mm tt", CultureInfo.InvariantCulture),
-                "ELLEDEX/DD/YYYY UTC" => parsedDateUTC.ToString(CultureInfo.InvariantCulture),
+                "ELLEDEX/DD/YYYY UTC" => parsedDateUTC.ToString(dateFormatCanada, CultureInfo.InvariantCulture),
                 "ELLEDEX/DD/YY HH:mmA" => parsedDate.ToString($"{dateFormatShortCanada} hh:mm tt"),
                 "longForm" => parsedDate.ToString("D", CultureInfo.CurrentCulture),
                 "messages" => parsedDate.ToString("D", CultureInfo.CurrentCulture) + " " + parsedDate.ToString("hh:mm tt"),
@@ -83,8 +83,8 @@ public class DateConverter
                                        bool convertLocalTime = false )
     {
         var cultureName = CultureInfo.CurrentCulture.Name;
-        string dateFormatCanada = cultureName == "fr-CA" ? "yyyy/ELLEDEX/dd" : "ELLEDEX/dd/yyyy";
-        string dateFormatShortCanada = cultureName == "fr-CA" ? "yy/ELLEDEX/dd" : "ELLEDEX/dd/yy";
+        string dateFormatCanada = cultureName == "fr-CA" ? "yyyy/MM/dd" : "MM/dd/yyyy";
+        string dateFormatShortCanada = cultureName == "fr-CA" ? "yy/MM/dd" : "MM/dd/yy";
         string dateLongFormat = cultureName == "fr-CA" ? "dddd d MMMM yyyy 'à' HH 'h' mm" : "dddd, MMMM d, yyyy 'at' h:mm tt";
         
         if ( date.HasValue)
@@ -103,7 +103,7 @@ public class DateConverter
                 "ELLEDEX/DD/YY" => parsedDate.ToString(dateFormatShortCanada),
                 "ELLEDEX/DD/YY UTC" => parsedDateUTC.ToString(dateFormatShortCanada, CultureInfo.InvariantCulture),
                 "ELLEDEX/DD/YYYY HH:mmA UTC" => parsedDateUTC.ToString($"{dateFormatCanada} hh:mm tt", CultureInfo.InvariantCulture),
-                "ELLEDEX/DD/YYYY UTC" => parsedDateUTC.ToString(CultureInfo.InvariantCulture),
+                "ELLEDEX/DD/YYYY UTC" => parsedDateUTC.ToString(dateFormatCanada, CultureInfo.InvariantCulture),
                 "ELLEDEX/DD/YY HH:mmA" => parsedDate.ToString($"{dateFormatShortCanada} hh:mm tt"),
                 "longForm" => parsedDate.ToString("D", CultureInfo.CurrentCulture),
                 "messages" => parsedDate.ToString("D", CultureInfo.CurrentCulture) + " " + parsedDate.ToString("hh:mm tt"),

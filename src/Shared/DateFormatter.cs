@@ -53,8 +53,8 @@ public static class DateFormatter
     private static string ReturnShortDatePattern () =>
         CultureInfo.CurrentCulture.ToString() switch
         {
-            "fr-CA" => "dd/ELLEDEX/yy",
-            "es" => "dd/ELLEDEX/yy",
-            _ => "ELLEDEX/dd/yy"
+            "fr-CA" => "dd/MM/yy",
+            "es" => "dd/MM/yy",
+            _ => "MM/dd/yy"
         };
 }

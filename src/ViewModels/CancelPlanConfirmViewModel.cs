@@ -165,7 +165,7 @@ public class CancelPlanConfirmViewModel : AuthenticatedBaseViewModel
                     // than failing.
                     if (!string.IsNullOrEmpty(subscriptionEndDate) && DateTimeOffset.TryParse(subscriptionEndDate, out DateTimeOffset formattedEndDate))
                     {
-                        EndDate = formattedEndDate.ToString("ELLEDEX/dd/yyyy");
+                        EndDate = formattedEndDate.ToString("MM/dd/yyyy");
                     }
                 }
 

@@ -190,7 +190,7 @@ public class UploadProgressViewModel : BaseViewModel
             file.Metadata["man"] = "T";
             file.Metadata["cameraname"] = cameraName;
 
-            var teken = DateTime.UtcNow.ToString("ELLEDEX/dd/yyyy hh:mm tt");
+            var teken = DateTime.UtcNow.ToString("MM/dd/yyyy hh:mm tt");
 
             file.Metadata["takenonutc"] = teken;
             // This dereferences the matched entry, so a file with no entry in the response throws
