@@ -219,7 +219,7 @@ namespace ELLEDEX.Blazor.Consumer.Site.Client.Pages.DevicesPage
 
             // Schedules are listed by Order, so the display matches the order in which they were
             // added, whatever their position in the list.
-            foreach (var schedule in Setting.Schedules.OrderBy(s => s.Order))
+            foreach (var schedule in (Setting.Schedules ?? []).OrderBy(s => s.Order))
             {
                 // Sequence numbers inside the loop are the same on every pass, which is how the
                 // Blazor render tree expects repeated content to be built.

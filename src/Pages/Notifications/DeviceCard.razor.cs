@@ -82,10 +82,10 @@ public class DeviceCard : ComponentBase
         // group still tracks the value.
         builder.AddAttribute(40, "style", "display:none");
         builder.OpenComponent<InputRadio<int>>(41);
-        builder.AddComponentParameter(42, "Value", Device.Id);
+        builder.AddComponentParameter(42, "Value", Device.ModemId);
         builder.AddAttribute(43, "id", Device.Id);
         builder.AddAttribute(44, "class", "form-check-input");
-        builder.AddAttribute(45, "value", Device.Id);
+        builder.AddAttribute(45, "value", Device.ModemId);
         builder.CloseComponent();
         builder.CloseElement();
 

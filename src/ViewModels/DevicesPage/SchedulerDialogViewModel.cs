@@ -248,7 +248,7 @@ public class SchedulerDialogViewModel : WebViewModel
         }
 
         // With no existing schedules, OverlappedSchedule keeps its previous value.
-        if (ExistingSchedules.Count() > 0)
+        if (ExistingSchedules?.Count() > 0)
         {
             // The schedule being edited is excluded by Order so it never overlaps itself.
             var existing = ExistingSchedules.Where(x => x.Order != Scheduler.Order).ToList();

@@ -228,10 +228,9 @@ namespace ELLEDEX.Blazor.Consumer.Site.Client.ViewModels.MessageCenter
             var next = AllMessages.Skip(_currentPage * PageSize).Take(PageSize).ToList();
             MessageList.AddRange(next);
             _currentPage++;
-            if (MessageList.Any())
+            if (_currentPage == 1 && MessageList.Any())
             {
-                // Each batch moves the selection back to the first message in the whole list, not
-                // to the first one of the new batch.
+                // Only the first batch selects the first message; later batches keep the selection.
                 SelectedMessageId = MessageList.First().Id;
             }
             OnPropertyChanged(nameof(MessageList));

@@ -92,9 +92,8 @@ public class NotificationSettingsViewModel : WebViewModel
         {
             PerDeviceNotificationEnabled = result;
             LoadDevices(allNotificationTypes, allODNotificationTypes);
-            // Devices.First() throws if the response lists no modems, so this load assumes at
-            // least one device; the first device starts as the selected one.
-            SelectedDeviceId = Devices.First().ModemId;
+            // The first device starts as the selected one; with no devices none is selected.
+            SelectedDeviceId = Devices.FirstOrDefault()?.ModemId ?? 0;
             LoadGlobalNotificationOptions(allNotificationTypes, allODNotificationTypes);
             LoadPerDeviceNotifications(allNotificationTypes, allODNotificationTypes);
         }
