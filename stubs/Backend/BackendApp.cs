@@ -32,6 +32,7 @@ public static class BackendApp
         Blobs.Map(app);
         Geocoding.Map(app);
         Gallery.Map(app);
+        Account.Map(app);
         return app;
     }
 
