@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Net.Http;
 using System.Threading.Tasks;
@@ -60,7 +61,7 @@ namespace ELLEDEX.Blazor.Consumer.Site.Client.Services
         /// </summary>
         public async Task<string> GetReverseGeo(Coordinate coordinate)
         {
-            var response = await httpClient.GetAsync($"{_configuration["MapboxApiUrl"]}{coordinate.Longitude},{coordinate.Latitude}.json?" +
+            var response = await httpClient.GetAsync(FormattableString.Invariant($"{_configuration["MapboxApiUrl"]}{coordinate.Longitude},{coordinate.Latitude}.json?") +
                          $"access_token={_configuration["MapboxApiKey"]}");
             var jsonData = await response.Content.ReadAsStringAsync();
             var geoData = JsonConvert.DeserializeObject<GeocodingModel>(jsonData);
@@ -119,14 +120,12 @@ namespace ELLEDEX.Blazor.Consumer.Site.Client.Services
                 return null;
             }
 
-            // The current culture is used for parsing, so a culture with a comma decimal separator
-            // will not parse dotted numbers.
-            if (!double.TryParse(parts[0], out var longitude))
+            if (!double.TryParse(parts[0], CultureInfo.InvariantCulture, out var longitude))
             {
                 return null;
             }
 
-            if (!double.TryParse(parts[1], out var latitude))
+            if (!double.TryParse(parts[1], CultureInfo.InvariantCulture, out var latitude))
             {
                 return null;
             }

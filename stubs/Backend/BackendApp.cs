@@ -29,6 +29,7 @@ public static class BackendApp
         Zuora.Map(app);
         Blobs.Map(app);
         Geocoding.Map(app);
+        Upload.Map(app);
         return app;
     }
 

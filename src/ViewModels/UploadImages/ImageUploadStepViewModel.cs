@@ -261,8 +261,8 @@ namespace ELLEDEX.Blazor.Consumer.Site.Client.ViewModels.UploadImages
                     // A BatchUploadLimit of -1 means there is no per-batch cap. In that case the
                     // text is derived from the per-file size times the total image allowance,
                     // converted to MB: 5120 KB * (40 + 10) / 1024 = 250. Otherwise it is the batch
-                    // limit times the per-file KB size: 10 * 5120 = 51200.
-                    MaxBatchSizeText = UploadImageInfo?.BatchUploadLimit == -1 ? _localizer["MaxBatchSize", Math.Round((decimal)UploadImageInfo.MaxFileSizeInKb * (ImagesAllowed + ImagesUsed) / 1024)] : _localizer["MaxBatchSize", (decimal?)UploadImageInfo?.BatchUploadLimit * UploadImageInfo.MaxFileSizeInKb];
+                    // limit times the per-file size in MB: 10 * 5120 / 1024 = 50.
+                    MaxBatchSizeText = UploadImageInfo?.BatchUploadLimit == -1 ? _localizer["MaxBatchSize", Math.Round((decimal)UploadImageInfo.MaxFileSizeInKb * (ImagesAllowed + ImagesUsed) / 1024)] : _localizer["MaxBatchSize", Math.Round((decimal)UploadImageInfo.BatchUploadLimit * UploadImageInfo.MaxFileSizeInKb / 1024)];
                     // The per-file limit is shown in whole MB, for example 5120 / 1024m = 5.
                     ImagesInfoText = _localizer["UploadedImageLimitInfo", FormattedExtensions, (Math.Round((UploadImageInfo.MaxFileSizeInKb / 1024m)))];
                     DateTakenRequiredText = _localizer["DateTakenRequiredText"];
@@ -604,11 +604,12 @@ namespace ELLEDEX.Blazor.Consumer.Site.Client.ViewModels.UploadImages
                 _cancellationTokenSource.Cancel();
             }
         }
-        new public void Dispose()
+        public override void Dispose()
         {
             // Unsubscribing keeps the wizard service from holding this instance and calling
             // cleanup after it is gone.
             _wizardService.OnCancelRequested -= CleanupStep;
+            _wizardService.PropertyChanged -= _wizardService_PropertyChanged;
             base.Dispose();
         }
     }

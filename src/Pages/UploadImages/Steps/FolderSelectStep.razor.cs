@@ -46,8 +46,8 @@ public class FolderSelectStep : BaseComponent<FolderSelectStepViewModel>
 		// The map scripts are emitted with this first step, so they are already in the page before
 		// the details step shows the map. The two mapbox files come before the local script.
 		builder.AddMarkupContent(0,
-			"<script src=\"https://api.mapbox.com/mapbox-gl-js/plugins/mapbox-gl-geocoder/v5.0.0/mapbox-gl-geocoder.min.js\" " + CssScope + "></script>\n" +
-			"<script src='https://api.mapbox.com/mapbox-gl-js/v3.4.0/mapbox-gl.js' " + CssScope + "></script>\n" +
+			"<script src=\"lib/mapbox-gl-geocoder/mapbox-gl-geocoder.min.js\" " + CssScope + "></script>\n" +
+			"<script src='lib/mapbox-gl/mapbox-gl.js' " + CssScope + "></script>\n" +
 			"<script src=\"scripts/mm.maps.js\" type=\"text/javascript\" language=\"javascript\" " + CssScope + "></script>\n\n");
 
 		builder.OpenElement(1, "div");

@@ -5,6 +5,7 @@ using ELLEDEX.Blazor.Consumer.Site.Client.Resources;
 using ELLEDEX.Blazor.Consumer.Site.Client.Shared;
 using ELLEDEX.Blazor.Consumer.Site.Client.ViewModels.UploadImages.Steps;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Threading.Tasks;
 
 namespace ELLEDEX.Blazor.Consumer.Site.Client.Pages.UploadImages.Steps
@@ -49,8 +50,8 @@ namespace ELLEDEX.Blazor.Consumer.Site.Client.Pages.UploadImages.Steps
 
         protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
-            // "P2" multiplies by 100 and keeps two decimals, so 0.425 becomes "42.50 %" in an
-            // en-US style culture. The same text sets the bar width and the label, so both match.
+            // "P2" multiplies by 100 and keeps two decimals, so 0.425 becomes "42.50%" in en-US.
+            // The label shows this text in the current culture.
             var progressText = ViewModel.Progress.ToString("P2");
 
             builder.OpenElement(0, "div");
@@ -67,9 +68,8 @@ namespace ELLEDEX.Blazor.Consumer.Site.Client.Pages.UploadImages.Steps
             builder.AddAttribute(9, CssScope);
             builder.OpenElement(10, "div");
             builder.AddAttribute(11, "class", "upload-progress-actual");
-            // The width comes from culture-formatted text; it only parses as CSS when the current
-            // culture writes a form such as "42.50 %".
-            builder.AddAttribute(12, "style", "width: " + progressText);
+            // The width is written invariantly, since CSS needs a form such as "42.5%".
+            builder.AddAttribute(12, "style", "width: " + (ViewModel.Progress * 100).ToString(CultureInfo.InvariantCulture) + "%");
             builder.AddAttribute(13, CssScope);
             builder.CloseElement();
             builder.CloseElement();
