@@ -33,6 +33,7 @@ public static class BackendApp
         Geocoding.Map(app);
         Gallery.Map(app);
         Account.Map(app);
+        Upload.Map(app);
         return app;
     }
 
