@@ -6,6 +6,8 @@ using ELLEDEX.Blazor.Consumer.Site.Client.Shared;
 using ELLEDEX.Blazor.Consumer.Site.Components;
 
 var builder = WebApplication.CreateBuilder(args);
+// Serves the client's and the packages' web roots from the build output under `dotnet run` in any environment.
+builder.WebHost.UseStaticWebAssets();
 
 builder.Services.AddRazorComponents()
     .AddInteractiveServerComponents()
