@@ -9,6 +9,7 @@ using Microsoft.Extensions.Localization;
 namespace ELLEDEX.Blazor.Consumer.Site.Client.Pages.DevicesPage;
 
 [Route("/settings")]
+[Layout(typeof(Components.Layout.WebLayout))]
 public partial class DeviceSettingsPage : AuthenticatedComponent<DeviceSettingsPageViewModel>
 {
     /// <summary>

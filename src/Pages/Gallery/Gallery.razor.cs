@@ -13,6 +13,7 @@ namespace ELLEDEX.Blazor.Consumer.Site.Client.Pages.Gallery
 {
 	[Route("/")]
 	[Route("/gallery")]
+	[Layout(typeof(GalleryLayout))]
 	public partial class Gallery : AuthenticatedComponent<GalleryViewModel>
 	{
 		[Inject] IStringLocalizer<App> Loc { get; set; }

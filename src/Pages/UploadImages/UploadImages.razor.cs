@@ -18,6 +18,7 @@ namespace ELLEDEX.Blazor.Consumer.Site.Client.Pages.UploadImages;
 /// </summary>
 [Route("/upload")]
 [UploadImages.WebAssemblyWithoutPrerendering]
+[Layout(typeof(UploadLayout))]
 public class UploadImages : AuthenticatedComponent<UploadImagesViewModel>
 {
     public const string UPLOAD_IMAGES_CONTAINER = "upload-images-container";
