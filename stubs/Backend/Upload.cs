@@ -36,8 +36,6 @@ public static class Upload
 
     public static void Map(WebApplication app)
     {
-        // the import's feature flag (the gallery area's stand-in answers every flag)
-        app.MapApi("core/Feature2", (u, a) => a.Get<string>("featureName") == "web-imageimport");
         app.MapApi("core/GetManualImageUploadInfo", (u, a) =>
         {
             if (a.Get<int>("userId") != u.UserId) throw new ApiError(403, "Another user's import information.");
