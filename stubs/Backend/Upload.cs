@@ -1,5 +1,6 @@
 // Stands for the consumer API's manual image import: each user's import quota and upload batches. A batch gets a
 // container in the blob storage stand-in; the images whose blobs arrived there count against the quota.
+using System.Net;
 using ELLEDEX.Blazor.Consumer.Site.OpenApiClients.CoreConsumerApi;
 
 namespace ELLEDEX.Blazor.Consumer.Site.Stubs.Backend;
@@ -66,7 +67,10 @@ public static class Upload
             return new CreateImageBatchResponse { ManualUploadBatchId = batch.Id, UserId = u.UserId, StorageUrl = url, BatchImages = batch.Images };
         }).AddEndpointFilter((c, next) =>
         {
-            BaseUrl.Value = $"{c.HttpContext.Request.Scheme}://{c.HttpContext.Request.Host}/";
+            // the storage SDK reads a URL on an IP address as path-style (account first): a loopback address is named localhost
+            var r = c.HttpContext.Request;
+            var host = IPAddress.TryParse(r.Host.Host, out var ip) && IPAddress.IsLoopback(ip) ? "localhost" : r.Host.Host;
+            BaseUrl.Value = new UriBuilder(r.Scheme, host, r.Host.Port ?? -1).Uri.ToString();
             return next(c);
         });
     }

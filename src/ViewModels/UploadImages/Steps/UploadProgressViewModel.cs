@@ -193,8 +193,8 @@ public class UploadProgressViewModel : BaseViewModel
             var teken = DateTime.UtcNow.ToString("ELLEDEX/dd/yyyy hh:mm tt");
 
             file.Metadata["takenonutc"] = teken;
-            // A file with no entry in the response carries no batch image id.
-            file.Metadata["makernotes"] = $"00.00:0F:0:{cameraName}:{file.Name}:{uploadedImageSetup?.ManualUploadBatchImageId}:{response.ManualUploadBatchId}:false:false:MAN=T";
+            // A file with no entry in the response carries no server name or batch image id.
+            file.Metadata["makernotes"] = $"00.00:0F:0:{cameraName}:{uploadedImageSetup?.UploadedFilename}:{uploadedImageSetup?.ManualUploadBatchImageId}:{response.ManualUploadBatchId}:false:false:MAN=T";
             await ApplyGPSMetadata(file, uploadInfo!);
         }
     }

@@ -1,0 +1,135 @@
+using System.Globalization;
+using Azure.Core;
+using Azure.Core.Pipeline;
+using ELLEDEX.Blazor.Consumer.Site.Client.Services;
+using ELLEDEX.Blazor.Consumer.Site.Client.Services.DialogService;
+using ELLEDEX.Blazor.Consumer.Site.Client.ViewModels.UploadImages;
+using ELLEDEX.Blazor.Consumer.Site.Client.ViewModels.UploadImages.Steps;
+using ELLEDEX.Blazor.Consumer.Site.Stubs.Backend;
+using Microsoft.AspNetCore.Components;
+using Microsoft.AspNetCore.Components.Forms;
+using Microsoft.Extensions.DependencyInjection;
+
+namespace ELLEDEX.Blazor.Consumer.Site.Tests;
+
+public class UploadTests(Backend backend) : IClassFixture<Backend>
+{
+    // The blob client builds its own pipeline; its default transport accepts the stand-in's self-signed certificate.
+    static HttpClientHandler Accepting() => new() { ServerCertificateCustomValidationCallback = (_, _, _, _) => true };
+    static UploadTests() => ClientOptions.Default.Transport = new HttpClientTransport(Accepting());
+
+    [Fact]
+    public async Task ImportsImagesIntoANewCameraFolder()
+    {
+        var culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("fr-CA");
+        try
+        {
+            const string email = "importer@example.com";
+            using var ctx = Client.Context(backend, email);
+            ctx.Services.AddTransient(_ => new HttpClient(Accepting())); // Program.cs: the plain client the map toolkit geocodes with
+            T Get<T>() where T : notnull => ctx.Services.GetRequiredService<T>();
+            var (page, wizard, upload) = (Get<UploadImagesViewModel>(), Get<IWizardService>(), Get<IUploadImagesService>());
+            await page.OnInitializedAsync();
+            await Get<OverviewStepViewModel>().OnInitializedAsync();
+            await page.NextStep();
+            var select = Get<FolderSelectStepViewModel>();
+            await select.OnInitializedAsync();
+            select.OnRadioButtonChanged("");
+            await page.NextStep();
+            var details = Get<FolderDetailsStepViewModel>();
+            await details.OnInitializedAsync();
+            details.OnInputChanged("North Ridge");
+            upload.SetCoordinate("-104.99,39.74", ""); // the map's move callback
+            await page.NextStep();
+            Assert.Equal((UploadImagesStep.SelectImages, "Denver, Colorado"), (wizard.CurrentStep, upload.GetImageUploadInfo().City));
+
+            var images = Get<ImageUploadStepViewModel>();
+            await images.OnInitializedAsync();
+            await images.OnParametersSetAsync();
+            await images.HandleSelectedFiles(new InputFileChangeEventArgs([new BrowserFile("deer.jpg", 3, "image/jpeg")]));
+            await page.NextStep();
+            var progress = Get<UploadProgressViewModel>();
+            progress.FilesToUpload = images.SelectedFiles;
+            await progress.UploadFiles();
+
+            Assert.Equal((UploadImagesStep.Complete, 1d), (wizard.CurrentStep, progress.Progress));
+            var blob = Assert.Single(Blobs.Stored.Values, b => b.Owner == email);
+            Assert.Equal(("deer.jpg", "North Ridge", "N"), (blob.Name, blob.Metadata["cameraname"], blob.Metadata["GPSLatitudeRef"]));
+            await page.NextStep(); // Import more
+            Assert.Equal((UploadImagesStep.Overview, 1), (wizard.CurrentStep, page.ManualUploadImageInfo.ImagesUsed));
+            Assert.Contains(page.ManualUploadImageInfo.AllowedFolders, f => f.Name == "North Ridge");
+        }
+        finally { CultureInfo.CurrentCulture = culture; }
+    }
+
+    [Fact]
+    public async Task CancelAsksBeforeLeavingForTheGallery()
+    {
+        using var ctx = Client.Context(backend);
+        Func<ButtonType, Task>? answer = null;
+        ctx.Services.GetRequiredService<IDialogService>().Show += (_, callback) => answer = callback;
+        var navigation = ctx.Services.GetRequiredService<NavigationManager>();
+        ctx.Services.GetRequiredService<UploadImagesViewModel>().CancelStep();
+        Assert.DoesNotContain("gallery", navigation.Uri);
+        await answer!(ButtonType.Yes);
+        Assert.EndsWith("/gallery", navigation.Uri);
+    }
+
+    [Theory]
+    [InlineData("type", 0, "a.gif", "b.bmp")]
+    [InlineData("size", 0, "a.jpg", "big.jpg")]
+    [InlineData("quota", 0, "a.jpg", "b.jpg", "c.jpg")]
+    [InlineData("batch", 0, "a.jpg", "b.jpg", "c.jpg")]
+    [InlineData("ok", 2, "a.jpg", "b.png")]
+    public async Task ChecksTheSelectedFiles(string check, int selected, params string[] names)
+    {
+        var email = $"files-{check}@example.com";
+        var quota = backend.Store(email).Import;
+        (quota.MaxFileSizeInKb, quota.Images, quota.BatchLimit) = (1024, check == "quota" ? 2 : 50, check == "batch" ? 2 : 10);
+        using var ctx = Client.Context(backend, email);
+        await ctx.Services.GetRequiredService<UploadImagesViewModel>().GetManualImageUploadInfo();
+        var vm = ctx.Services.GetRequiredService<ImageUploadStepViewModel>();
+        await vm.OnParametersSetAsync();
+        Assert.Equal($"Max batch size: {quota.BatchLimit} MB", vm.MaxBatchSizeText);
+
+        var files = names.Select(n => new BrowserFile(n, n.StartsWith("big") ? 2 << 20 : 512, "image/" + Path.GetExtension(n)[1..])).ToList<IBrowserFile>();
+        await vm.HandleSelectedFiles(new InputFileChangeEventArgs(files));
+
+        Assert.Equal(selected, vm.SelectedFiles.Count);
+        var error = check switch { "size" => "exceed the maximum file size", "quota" => "image limit", "batch" => "up to 2 images", _ => null };
+        if (error == null) Assert.Empty(vm.UploadError);
+        else Assert.Contains(error, vm.UploadError);
+    }
+
+    [Theory]
+    [InlineData("North Ridge", true)]
+    [InlineData("A name over twenty chars", false)]
+    [InlineData("Ridge/North", false)]
+    [InlineData("back FORTY", false)]
+    [InlineData(" ", false)]
+    public async Task ChecksTheNewFolderName(string name, bool canContinue)
+    {
+        using var ctx = Client.Context(backend, "folders@example.com");
+        await ctx.Services.GetRequiredService<UploadImagesViewModel>().GetManualImageUploadInfo();
+        var vm = ctx.Services.GetRequiredService<FolderDetailsStepViewModel>();
+        vm.OnInputChanged(name);
+        Assert.Equal(canContinue, ctx.Services.GetRequiredService<IWizardService>().CanContinue);
+    }
+
+    [Fact]
+    public void ADisposedImageStepNoLongerActsOnTheWizard()
+    {
+        using var ctx = Client.Context(backend);
+        IDisposable vm = ctx.Services.GetRequiredService<ImageUploadStepViewModel>();
+        vm.Dispose();
+        ctx.Services.GetRequiredService<IWizardService>().SetCurrentStep(UploadImagesStep.UploadProgress);
+        Assert.DoesNotContain(ctx.JSInterop.Invocations, i => i.Identifier == "previewImage.hideUploadArea");
+    }
+
+    sealed record BrowserFile(string Name, long Size, string ContentType) : IBrowserFile
+    {
+        public DateTimeOffset LastModified => DateTimeOffset.Now;
+        public Stream OpenReadStream(long maxAllowedSize = 512000, CancellationToken cancellationToken = default) => new MemoryStream(new byte[Size]);
+    }
+}
