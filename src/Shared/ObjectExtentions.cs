@@ -19,6 +19,6 @@ public static class ObjectExtentions
             ObjectCreationHandling = ObjectCreationHandling.Replace
         };
 
-        return JsonConvert.DeserializeObject<T>(JsonConvert.SerializeObject(source), settings);
+        return (T?)JsonConvert.DeserializeObject(JsonConvert.SerializeObject(source), source.GetType(), settings);
     }
 }

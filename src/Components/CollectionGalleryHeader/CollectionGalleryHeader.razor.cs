@@ -7,7 +7,7 @@ using Microsoft.Extensions.Localization;
 
 namespace ELLEDEX.Blazor.Consumer.Site.Client.Components.CollectionGalleryHeader;
 
-public partial class CollectionGalleryHeader
+public partial class CollectionGalleryHeader : IDisposable
 {
     /// <summary>
     ///     Resource accessor for localizing strings

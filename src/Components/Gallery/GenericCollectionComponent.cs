@@ -56,6 +56,7 @@ public partial class GenericCollectionComponent<TViewModel> : AuthenticatedCompo
     /// </summary>
     protected override void OnInitialized()
     {
+        base.OnInitialized();
         GalleryStateService.OnChange += OnGalleryStateChange;
     }
 

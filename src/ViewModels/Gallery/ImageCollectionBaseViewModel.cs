@@ -67,7 +67,7 @@ public abstract class ImageCollectionBaseViewModel<TParameters> : WebViewModel
             // then requested without awaiting it.
             HideProgressIndicator();
             // fire and forget
-            LoadImagesToBuffer(SearchResult.CurrentPageIndex);
+            if (SearchResult != null) LoadImagesToBuffer(SearchResult.CurrentPageIndex);
         }
     }
     
@@ -161,7 +161,7 @@ public abstract class ImageCollectionBaseViewModel<TParameters> : WebViewModel
                 _pendingLoad = false;
                 DisplayBufferedImages();
                 // fire and forget
-                LoadImagesToBuffer(SearchResult.CurrentPageIndex + 1);
+                LoadImagesToBuffer(SearchResult.CurrentPageIndex);
             }
         }
         finally
