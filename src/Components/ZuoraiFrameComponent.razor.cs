@@ -75,7 +75,6 @@ public class ZuoraiFrameComponent : ComponentBase, IDisposable
 
     /// <summary>
     /// Called from the script callback with the refId of a successful submission.
-    /// ReloadAfterSavedCard is raised on success and on failure alike.
     /// </summary>
     [JSInvokable]
     public async Task CreateOrUpdateCreditCard(string paymentMethodId)
@@ -96,6 +95,7 @@ public class ZuoraiFrameComponent : ComponentBase, IDisposable
                 await _localStorageService.SetItemAsync("USE_CARD_ON_FILE", true);
                 this.NavigationManager.NavigateTo(this.RedirectUrl, false, true);
             }
+            await this.ReloadAfterSavedCard.InvokeAsync();
         }
         else
         {
@@ -103,8 +103,6 @@ public class ZuoraiFrameComponent : ComponentBase, IDisposable
             // own Message.
             this.NotificationService.ShowError(response != null ? response.Message : $"{this.Localizer["GenericErrorMessage"]}");
         }
-
-        await this.ReloadAfterSavedCard.InvokeAsync();
     }
 
 

@@ -26,6 +26,9 @@ public static class BackendApp
         // each stand-in file maps its endpoints here
         SignIn.Map(app);
         Api.Map(app);
+        Modems.Map(app);
+        Plans.Map(app);
+        Subscriptions.Map(app);
         Zuora.Map(app);
         Blobs.Map(app);
         Geocoding.Map(app);

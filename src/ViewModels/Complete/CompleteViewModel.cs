@@ -34,7 +34,7 @@ namespace ELLEDEX.Blazor.Consumer.Site.Client.ViewModels.Complete
             _localizer = localizer;
             _jsRuntime = jsRuntime;
             // Deep link into the mobile app's device list, built from the configured host.
-            AppRedirectDeepLink = $"{config["DeepLink_Host"]}/dld=devices";
+            AppRedirectDeepLink = $"{config["DeepLink_Host"]}/?dld=devices";
         }
 
         public override async Task OnInitializedWithLoadingAsync()

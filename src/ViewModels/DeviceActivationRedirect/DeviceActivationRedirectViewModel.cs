@@ -78,7 +78,7 @@ public class DeviceActivationRedirectViewModel : WebViewModel
             {
                 _notificationService.ShowError(_localizer["InvalidSerialModemCombo"]);
                 // An invalid pair returns the customer to the activation start page.
-                _navigationManager.NavigateTo("/activate?app=web",false, true);
+                _navigationManager.NavigateTo("/activate-device?app=web",false, true);
             }
         }
         catch (HttpRequestException e)

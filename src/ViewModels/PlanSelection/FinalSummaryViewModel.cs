@@ -407,10 +407,10 @@ namespace ELLEDEX.Blazor.Consumer.Site.Client.ViewModels.PlanSelection
                 }
                 else
                 {
+                    success = true;
                     _navigationManager.NavigateTo($"/receipt/{PlanId}");
                 }
 
-                // success is set to true only by a successful device activation response.
                 if (!success)
                 {
                     _notificationService.ShowError(errorMessage);
