@@ -128,7 +128,7 @@ public class CancelPlanSurveyViewModel : AuthenticatedBaseViewModel
             ShowProgressIndicator("Loading...");
             var request = new SaveCancellationFlowRequest
             {
-                SubscriptionId =(int) await _localStorageService.GetItemAsync<long>("subscriptionId"),
+                SubscriptionId = (int)SubscriptionId,
                 Flow = CancelPlanModel.CancellationFlow.Adapt<CancellationFlow>()
             };
 

@@ -52,7 +52,7 @@ public class OrderHistoryViewModel : AuthenticatedBaseViewModel
 
     public override async Task OnInitializedWithLoadingAsync()
     {
-        var userDetails = _consumerApiClient.AccountDetailsAsync(default, "clientId?");
+        var userDetails = _consumerApiClient.AccountDetailsAsync(default, (await _consumerApiClient.GetCurrentUserIdAsync()).ToString());
         var orderHistories = _subscriptionManagementApiClient.GetOrderHistoryAsync(default, default, default);
         // Account details and order history are requested together; the list is filled only if
         // both succeed, otherwise one generic error is shown and the list stays empty.

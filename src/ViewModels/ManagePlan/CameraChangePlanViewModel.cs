@@ -198,21 +198,19 @@ namespace ELLEDEX.Blazor.Consumer.Site.Client.ViewModels.ManagePlan
 
 		public void SelectBillingCycle(BillingCycle billingCycle)
 		{
-			// With nothing selected, the plan at index 1 of Plans is chosen, so Plans must hold at
+			// With nothing selected, the plan at index 1 of the shown plans is chosen, so they must hold at
 			// least two entries.
 			int selectedPlanId = 1;
 			if (Plans != null && SelectedPlan != null)
 			{
 				// Preserving the selected subscription when the account changes billing cycle
-				List<int> planIds = this.Plans.Select(x => x.Id).ToList();
-				// Keeps the position in the full Plans list, not in the shown list, and this
-				// becomes -1 when the id is not found, which makes ElementAt throw.
+				List<int> planIds = this.DisplayedPlans.Select(x => x.Id).ToList();
+				// Keeps the position in the shown list; this becomes -1 when the id is not found,
+				// which makes ElementAt throw.
 				selectedPlanId = planIds.IndexOf(this.SelectedPlanId);
 			}
 			this.SetDisplayedPlans(billingCycle);
-			// The index points into Plans, so the new selection comes from the full list and can
-			// belong to the other billing cycle.
-			this.SelectedPlanId = this.Plans.ElementAt(selectedPlanId).Id;
+			this.SelectedPlanId = this.DisplayedPlans.ElementAt(selectedPlanId).Id;
 		}
 		private void SetDisplayedPlans(BillingCycle billingCycle)
 		{
