@@ -183,7 +183,7 @@ public class CreditCardInformationViewModel : AuthenticatedBaseViewModel
             // A 404 means the account has no saved card, which is an expected state and clears the
             // card instead of showing an error.
             if (e is OpenApiClients.ApiException<OpenApiClients.CoreSubscriptionApi.ProblemDetails> exception 
-                && exception is { Result.Status: 404 })
+                && exception is { Result.Status: 404 } || e is HttpRequestException { StatusCode: System.Net.HttpStatusCode.NotFound })
             {
                 CreditCard = CreditCardModel.Empty();
             }

@@ -214,7 +214,7 @@ public class CreditCardPaymentViewModel : AuthenticatedBaseViewModel
         catch (Exception e)
         {
             if (e is OpenApiClients.ApiException<OpenApiClients.CoreSubscriptionApi.ProblemDetails> exception 
-                && exception is { Result.Status: 404 })
+                && exception is { Result.Status: 404 } || e is HttpRequestException { StatusCode: System.Net.HttpStatusCode.NotFound })
             {
                 // A 404 means no saved card on the account, which is expected during sign-up.
                 CreditCard = CreditCardModel.Empty();
