@@ -27,6 +27,8 @@ public static class BackendApp
         SignIn.Map(app);
         Api.Map(app);
         Devices.Map(app);
+        Modems.Map(app);
+        Plans.Map(app);
         Subscriptions.Map(app);
         Zuora.Map(app);
         Blobs.Map(app);
