@@ -39,7 +39,7 @@ public class UploadTests(Backend backend) : IClassFixture<Backend>
             await page.NextStep();
             var details = Get<FolderDetailsStepViewModel>();
             await details.OnInitializedAsync();
-            details.OnInputChanged("North Ridge");
+            details.OnInputChanged("South Field");
             upload.SetCoordinate("-104.99,39.74", ""); // the map's move callback
             await page.NextStep();
             Assert.Equal((UploadImagesStep.SelectImages, "Denver, Colorado"), (wizard.CurrentStep, upload.GetImageUploadInfo().City));
@@ -55,10 +55,10 @@ public class UploadTests(Backend backend) : IClassFixture<Backend>
 
             Assert.Equal((UploadImagesStep.Complete, 1d), (wizard.CurrentStep, progress.Progress));
             var blob = Assert.Single(Blobs.Stored.Values, b => b.Owner == email);
-            Assert.Equal(("deer.jpg", "North Ridge", "N"), (blob.Name, blob.Metadata["cameraname"], blob.Metadata["GPSLatitudeRef"]));
+            Assert.Equal(("deer.jpg", "South Field", "N"), (blob.Name, blob.Metadata["cameraname"], blob.Metadata["GPSLatitudeRef"]));
             await page.NextStep(); // Import more
             Assert.Equal((UploadImagesStep.Overview, 1), (wizard.CurrentStep, page.ManualUploadImageInfo.ImagesUsed));
-            Assert.Contains(page.ManualUploadImageInfo.AllowedFolders, f => f.Name == "North Ridge");
+            Assert.Contains(page.ManualUploadImageInfo.AllowedFolders, f => f.Name == "South Field");
         }
         finally { CultureInfo.CurrentCulture = culture; }
     }
@@ -103,7 +103,7 @@ public class UploadTests(Backend backend) : IClassFixture<Backend>
     }
 
     [Theory]
-    [InlineData("North Ridge", true)]
+    [InlineData("South Field", true)]
     [InlineData("A name over twenty chars", false)]
     [InlineData("Ridge/North", false)]
     [InlineData("back FORTY", false)]
