@@ -138,6 +138,12 @@ public class PlansTests(Backend backend) : IClassFixture<Backend>
         Assert.Equal(102, camera.SelectedPlan);
         camera.ChoosePlan();
         Assert.Equal("/camera-plan-summary/102", s.Path);
+        Assert.False(camera.ShowCanadaPricing);
+        var store = backend.Store("choose@example.com");
+        store.FeatureFlags.Add("app-canada");
+        Assert.False((await s.Open<CameraPlanSelectionViewModel>($"/activate-device/camera?serialNumber={Camera}&meid={CameraMeid}")).ShowCanadaPricing);
+        store.Profile.DeclaredCountry = "CA";
+        Assert.True((await s.Open<CameraPlanSelectionViewModel>($"/activate-device/camera?serialNumber={Camera}&meid={CameraMeid}")).ShowCanadaPricing);
 
         var feeder = await s.Open<FeederPlanSelectionViewModel>($"/activate-device/feeder?serialNumber={Feeder}&meid={FeederMeid}");
         Assert.Equal(311, feeder.SelectedPlan);

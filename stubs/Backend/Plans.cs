@@ -50,11 +50,11 @@ public static class Plans
         All.Where(p => (types ?? "").Split(',', StringSplitOptions.TrimEntries).Contains(TypeOf[p.Id]));
 
     /// <summary>The first charge for a plan started today: a monthly plan is prorated to the month's end, an annual one
-    /// is charged whole; a known coupon takes its percentage off; tax on what is left.</summary>
+    /// or a bundle is charged whole; a known coupon takes its percentage off; tax on what is left.</summary>
     public static PreviewActivationResponse Preview(DevicePlan plan, string? coupon, DateTime today)
     {
         var days = DateTime.DaysInMonth(today.Year, today.Month);
-        var charge = plan.IsAnnual ? plan.Price : Math.Round(plan.Price * (days - today.Day + 1) / days, 2);
+        var charge = plan.IsAnnual || TypeOf[plan.Id] is "B" or "V" ? plan.Price : Math.Round(plan.Price * (days - today.Day + 1) / days, 2);
         double? percent = Coupons.TryGetValue(coupon?.Trim() ?? "", out var p) ? p : null;
         double? off = percent is { } pc ? Math.Round(charge * pc / 100, 2) : null;
         var subTotal = charge + plan.ActivationPrice - (off ?? 0);

@@ -160,7 +160,7 @@ namespace ELLEDEX.Blazor.Consumer.Site.Client.ViewModels.ManagePlan
 					if (this.CurrentPlan != null)
 					{
 						// Opens the tab that matches the current plan's billing cycle.
-						this.SelectBillingCycle(this.CurrentPlan.IsAnnual ? BillingCycle.Annually : BillingCycle.Monthly);
+						this.SetDisplayedPlans(this.CurrentPlan.IsAnnual ? BillingCycle.Annually : BillingCycle.Monthly);
 					}
 				}
 			}
