@@ -141,11 +141,11 @@ public static class Devices
         {
             OdNotificationOptIns = ((int?[])[null, .. u.Devices.Select(d => (int?)d.ModemId)]).SelectMany(m => OdNotificationTypes.Select(t =>
             {
-                var on = OptIn(u.OdOptIns, t.Id, m);
+                var x = OptIn(u.OdOptIns, t.Id, m);
                 return new ODNotificationOptIn
                 {
                     ModemId = m, ODNotificationTypeId = t.Id, Name = t.Name, DisplayName = t.Name,
-                    PushEnabled = on[0], PushAllowed = true, EmailEnabled = on[1], EmailAllowed = true,
+                    PushEnabled = x[0], PushAllowed = true, EmailEnabled = x[1], EmailAllowed = true,
                 };
             })).ToList(),
         });
