@@ -18,9 +18,8 @@ namespace ELLEDEX.Blazor.Consumer.Site.Tests;
 [Collection("Billing")]
 public class SubscriptionsTests(Backend backend) : IClassFixture<Backend>
 {
-    /// <summary>A camera (a feeder for an "F" plan) on the account with a paid subscription of <paramref name="planId"/>. It goes
-    /// first: the plan pages look the subscription up over every device and read each one's Subscription, which the
-    /// seeded devices don't have.</summary>
+    /// <summary>A camera (a feeder for an "F" plan) on the account with a paid subscription of <paramref name="planId"/>, first,
+    /// before the seeded devices, which have none.</summary>
     static DeviceSubscription Subscribed(UserStore store, int planId)
     {
         Device device = Plans.TypeOf[planId] == "F"

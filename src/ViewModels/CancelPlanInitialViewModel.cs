@@ -79,7 +79,7 @@ public class CancelPlanInitialViewModel : AuthenticatedBaseViewModel
 
             // Takes the first device whose subscription matches SubscriptionId; a device with a
             // null Subscription throws here and lands in the catch.
-            var device = getDevicesResponse.Devices.FirstOrDefault(x => x.Subscription.SubscriptionId == SubscriptionId);
+            var device = getDevicesResponse.Devices.FirstOrDefault(x => x.Subscription?.SubscriptionId == SubscriptionId);
             if (device is null)
             {
                 notificationService.ShowWarning(localizer["NoDevicesFound"]);

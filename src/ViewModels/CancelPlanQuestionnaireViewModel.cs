@@ -83,7 +83,7 @@ public class CancelPlanQuestionnaireViewModel : AuthenticatedBaseViewModel
         var getDevicesResponse = await consumerClient.DevicesAsync();
         // A null response or a device with a null Subscription throws here; nothing in this method
         // catches it.
-        var currentDevice = getDevicesResponse.Devices.FirstOrDefault(device => device.Subscription.SubscriptionId == SubscriptionId);
+        var currentDevice = getDevicesResponse.Devices.FirstOrDefault(device => device.Subscription?.SubscriptionId == SubscriptionId);
 
         var currentDeviceModel = currentDevice.Adapt<DeviceModel>();
 

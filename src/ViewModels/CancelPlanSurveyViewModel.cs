@@ -73,7 +73,7 @@ public class CancelPlanSurveyViewModel : AuthenticatedBaseViewModel
             return;
          }
 
-        var currentDevice = devices.Devices.FirstOrDefault(device => device.Subscription.SubscriptionId == SubscriptionId);
+        var currentDevice = devices.Devices.FirstOrDefault(device => device.Subscription?.SubscriptionId == SubscriptionId);
 
         // With no matching device, Adapt on null gives null, so the request goes out with ModemID
         // 0 and the allowed plans list below.

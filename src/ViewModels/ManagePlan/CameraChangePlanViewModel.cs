@@ -121,7 +121,7 @@ namespace ELLEDEX.Blazor.Consumer.Site.Client.ViewModels.ManagePlan
 			_userDevices.AddRange(devicesResponse.Devices.ToArray());
 
 			// A missing device only shows an error; loading still goes on to the plan list.
-			if (!_userDevices.OfType<CameraDevice>().Any(d => d.Subscription.SubscriptionId == SubscriptionId))
+			if (!_userDevices.OfType<CameraDevice>().Any(d => d.Subscription?.SubscriptionId == SubscriptionId))
 			{
 				_notificationService.ShowError(_localizer["DeviceNotFound"]);
 			}

@@ -156,7 +156,7 @@ namespace ELLEDEX.Blazor.Consumer.Site.Client.ViewModels.ManagePlan
         {
             // Leaves SelectedDevice unchanged when no device in _userDevices has this
             // subscription, for example before the device list is loaded.
-            var device = _userDevices.FirstOrDefault(c => c.Subscription.SubscriptionId == SubscriptionId);
+            var device = _userDevices.FirstOrDefault(c => c.Subscription?.SubscriptionId == SubscriptionId);
 
             if (device is not null)
             {

@@ -59,7 +59,7 @@ namespace ELLEDEX.Blazor.Consumer.Site.Client.ViewModels.ManagePlan
 
             // Only a feeder may own this subscription. A camera subscription id is rejected here
             // and not treated as a feeder.
-            if (!_userDevices.OfType<FeederDevice>().Any(d => d.Subscription.SubscriptionId == SubscriptionId))
+            if (!_userDevices.OfType<FeederDevice>().Any(d => d.Subscription?.SubscriptionId == SubscriptionId))
             {
                 throw new ArgumentException(_localizer["DeviceNotFound"]);
             }

@@ -138,7 +138,7 @@ namespace ELLEDEX.Blazor.Consumer.Site.Client.ViewModels.PlanSelection
                 return;
             }
             // Only the first device whose subscription id matches SubscriptionId is used.
-            var deviceToAdapt = devices.Devices.FirstOrDefault(device => device.Subscription.SubscriptionId == SubscriptionId);
+            var deviceToAdapt = devices.Devices.FirstOrDefault(device => device.Subscription?.SubscriptionId == SubscriptionId);
             if (deviceToAdapt == null)
             {
                 // Show Error Message
