@@ -12,6 +12,7 @@ using ELLEDEX.Blazor.Consumer.Site.Client.ViewModels.DevicesPage;
 namespace ELLEDEX.Blazor.Consumer.Site.Client.Pages.DevicesPage.ScheduleDialog;
 
 [Route("/schedule-dialog")]
+[WebAssemblyWithoutPrerendering]
 public class SchedulerDialog : AuthenticatedComponent<SchedulerDialogViewModel>
 {
     public const string CREATE_UPDATE_SCHEDULER_BUTTON = "btn-create-update-scheduler";
@@ -296,4 +297,9 @@ public class SchedulerDialog : AuthenticatedComponent<SchedulerDialogViewModel>
         DayOfWeek.Saturday => Scheduler.Saturday,
         _ => false
     };
+
+    private sealed class WebAssemblyWithoutPrerenderingAttribute : RenderModeAttribute
+    {
+        public override IComponentRenderMode Mode { get; } = new InteractiveWebAssemblyRenderMode(false);
+    }
 }
