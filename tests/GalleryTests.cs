@@ -1,5 +1,7 @@
 using ELLEDEX.Blazor.Consumer.Site.Client.Components.Shared;
 using ELLEDEX.Blazor.Consumer.Site.Client.ViewModels.Gallery;
+using ELLEDEX.Blazor.Consumer.Site.Client.Models.Gallery;
+using ELLEDEX.Blazor.Consumer.Site.Client.Services.Gallery;
 using ELLEDEX.Blazor.Consumer.Site.Stubs.Backend;
 using Microsoft.Extensions.DependencyInjection;
 using GalleryPage = ELLEDEX.Blazor.Consumer.Site.Client.Pages.Gallery.Gallery;
@@ -145,7 +147,12 @@ public class GalleryTests(Backend backend) : IClassFixture<Backend>
             cut.WaitForAssertion(() => cut.FindAll(".list-container .thumbnail-card").First(c => c.TextContent.Contains("Dana")).Click(), Wait);
             cut.WaitForAssertion(() => Assert.Equal($"{shared} items", cut.Find(".thumbnail-title .description").TextContent.Trim()), Wait);
             cut.WaitForAssertion(() => Assert.NotNull(store.SharedCollections[0].CoverPhoto), Wait);
-            if (visit == 0) store.SharedCollections[0].CoverPhoto = "kept";
+            if (visit == 0)
+            {
+                var state = ctx.Services.GetRequiredService<IGalleryStateService>();
+                cut.WaitForAssertion(() => Assert.NotNull(state.GetData<CoverPhotoInfo>("CoverPhoto")), Wait);
+                store.SharedCollections[0].CoverPhoto = "kept";
+            }
             cut.Find("a.back-button").Click();
         }
         Assert.Equal("kept", store.SharedCollections[0].CoverPhoto);

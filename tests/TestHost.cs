@@ -39,6 +39,9 @@ public sealed class Backend : IAsyncLifetime
 
 public static class Client
 {
+    // Program.cs scans the client's maps once per process; Mapster refuses a second scan after a map has run.
+    static Client() => Mapster.TypeAdapterConfig.GlobalSettings.Scan(typeof(MainLayout).Assembly);
+
     /// <summary>A bUnit context with the client's registrations; <paramref name="email"/> signed in (null: nobody).</summary>
     public static BunitContext Context(Backend backend, string? email = "user@example.com")
     {
@@ -82,7 +85,6 @@ public static class Client
         services.AddScoped<IBrowserHelper, BrowserHelper>();
         services.AddScoped<IGalleryStateService, GalleryStateService>();
         services.AddSingleton<IAccessTokenProvider, NoAccessToken>();
-        Mapster.TypeAdapterConfig.GlobalSettings.Scan(typeof(MainLayout).Assembly);
         return ctx;
     }
 
