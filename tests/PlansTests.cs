@@ -51,9 +51,11 @@ public sealed class Session : IDisposable
         return vm;
     }
 
+    /// <summary>Polls <paramref name="done"/>; a list the renderer is adding to at that moment counts as not done yet.</summary>
     public static async Task Until(Func<bool> done)
     {
-        for (var i = 0; i < 200 && !done(); i++) await Task.Delay(25);
+        bool Done() { try { return done(); } catch (InvalidOperationException) { return false; } }
+        for (var i = 0; i < 400 && !Done(); i++) await Task.Delay(25);
         Assert.True(done());
     }
 

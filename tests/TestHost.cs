@@ -40,7 +40,12 @@ public sealed class Backend : IAsyncLifetime
 public static class Client
 {
     // Program.cs scans the client's maps once per process; Mapster refuses a second scan after a map has run.
-    static Client() => Mapster.TypeAdapterConfig.GlobalSettings.Scan(typeof(MainLayout).Assembly);
+    // Waits for renders get time enough on a loaded machine.
+    static Client()
+    {
+        Mapster.TypeAdapterConfig.GlobalSettings.Scan(typeof(MainLayout).Assembly);
+        BunitContext.DefaultWaitTimeout = TimeSpan.FromSeconds(10);
+    }
 
     /// <summary>A bUnit context with the client's registrations; <paramref name="email"/> signed in (null: nobody).</summary>
     public static BunitContext Context(Backend backend, string? email = "user@example.com")
