@@ -5,6 +5,8 @@ using ELLEDEX.Blazor.Consumer.Site.Client.Services;
 using ELLEDEX.Blazor.Consumer.Site.Client.Services.DialogService;
 using ELLEDEX.Blazor.Consumer.Site.Client.ViewModels.UploadImages;
 using ELLEDEX.Blazor.Consumer.Site.Client.ViewModels.UploadImages.Steps;
+using ELLEDEX.Blazor.Consumer.Site.OpenApiClients.CoreConsumerApi;
+using ELLEDEX.Blazor.Consumer.Site.OpenApiClients.CoreConsumerApiV2;
 using ELLEDEX.Blazor.Consumer.Site.Stubs.Backend;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Forms;
@@ -59,6 +61,8 @@ public class UploadTests(Backend backend) : IClassFixture<Backend>
             await page.NextStep(); // Import more
             Assert.Equal((UploadImagesStep.Overview, 1), (wizard.CurrentStep, page.ManualUploadImageInfo.ImagesUsed));
             Assert.Contains(page.ManualUploadImageInfo.AllowedFolders, f => f.Name == "South Field");
+            var library = await Get<ICoreConsumerApiClientV2>().ImageSearchAsync(new ImageSearchParameters { PageSize = 48 });
+            Assert.Contains(library.Results.Results, i => i.IsManual && i.ImageUrl.EndsWith("/deer.jpg"));
         }
         finally { CultureInfo.CurrentCulture = culture; }
     }
