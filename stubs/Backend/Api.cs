@@ -9,6 +9,11 @@ public static class Api
     /// <summary>camelCase, case-insensitive read, enums as numbers.</summary>
     public static readonly JsonSerializerOptions Json = new(JsonSerializerDefaults.Web);
 
+    static readonly AsyncLocal<string> baseUrl = new();
+
+    /// <summary>The scheme and host of the request being answered, ending in '/'.</summary>
+    public static string BaseUrl => baseUrl.Value!;
+
     public static void Map(WebApplication app)
     {
         app.MapApi("core/GetCurrentUserId", (u, a) => u.UserId);
@@ -26,6 +31,7 @@ public static class Api
             catch (JsonException) { return Results.BadRequest(); }
             if (body.ValueKind != JsonValueKind.Object) return Results.BadRequest();
             var store = users.Get(email);
+            baseUrl.Value = $"{r.Scheme}://{r.Host}/";
             object? result;
             try { lock (store) result = op(store, new Args(body)); }
             catch (ApiError e) { return Results.Problem(e.Detail, statusCode: e.Status, title: e.Title); }

@@ -117,13 +117,8 @@ public sealed partial class UserStore
 
 public static class Gallery
 {
-    /// <summary>The scheme and host of the request being answered, ending in '/'.</summary>
-    static readonly AsyncLocal<string> BaseUrl = new();
-
     public static void Map(WebApplication app)
     {
-        app.Use((c, next) => { BaseUrl.Value = $"{c.Request.Scheme}://{c.Request.Host}/"; return next(c); });
-
         app.MapApi("core/Feature2", (u, a) => u.FeatureFlags.Contains(a.Get<string>("featureName") ?? ""));
         app.MapApi("core/GetPendingVideoAndHighResIds", (u, a) => new GetPendingVideoAndHighResIdsResponse
         {
@@ -253,7 +248,7 @@ public static class Gallery
         var favorites = u.Albums.FirstOrDefault(al => al.IsFavorite)?.AlbumId;
         var results = sorted.Skip(index * size).Take(size).Select(i => new ImageSearchResult
         {
-            Id = i.Id, ImageUrl = i.Url(BaseUrl.Value!), ImageSize = i.Blob?.Content.LongLength ?? 180_000 + i.Id.Length, TakenOn = i.TakenOn, Type = i.Type,
+            Id = i.Id, ImageUrl = i.Url(Api.BaseUrl), ImageSize = i.Blob?.Content.LongLength ?? 180_000 + i.Id.Length, TakenOn = i.TakenOn, Type = i.Type,
             IsVideo = i.IsVideo, IsFavorite = favorites is { } fav && i.AlbumIds.Contains(fav), IsManual = i.IsManual, CameraId = i.CameraId,
             IsTestImage = i.IsTestImage, IsTamper = i.IsTamper, IsOnDemand = i.IsOnDemand,
         }).ToList();

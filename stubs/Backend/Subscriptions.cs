@@ -66,7 +66,7 @@ public static class Subscriptions
         });
         app.MapApi("subscription/InitHpmp", (u, a) =>
         {
-            var p = Zuora.HostedPageParams(app.Urls.First().TrimEnd('/') + "/");
+            var p = Zuora.HostedPageParams(Api.BaseUrl);
             return new InitHPMPResponse
             {
                 Success = true, ApiSecurityKey = p.Key, Signature = p.Signature, RandomToken = p.Token, TenantId = p.TenantId,

@@ -33,7 +33,14 @@ public sealed partial class UserStore
 public static class Upload
 {
     static int ids;
-    static readonly AsyncLocal<string> BaseUrl = new();
+    /// <summary>The request's base URL for a storage URL: the storage SDK reads a URL on an IP address as path-style
+    /// (account first), so a loopback address is named localhost.</summary>
+    static string StorageBaseUrl()
+    {
+        var url = new UriBuilder(Api.BaseUrl);
+        if (IPAddress.TryParse(url.Host, out var ip) && IPAddress.IsLoopback(ip)) url.Host = "localhost";
+        return url.Uri.ToString();
+    }
 
     public static void Map(WebApplication app)
     {
@@ -58,18 +65,11 @@ public static class Upload
             if (names.Count == 0 || names.Any(string.IsNullOrWhiteSpace)) throw new ApiError(400, "No file names.");
             if (u.Import.BatchLimit != -1 && names.Count > u.Import.BatchLimit) throw new ApiError(400, "The batch is over its limit.");
             if (names.Count > u.Import.Images - u.ImagesImported) throw new ApiError(400, "Not enough images left to import.");
-            var url = Blobs.IssueContainerUrl(BaseUrl.Value!, u.Email);
+            var url = Blobs.IssueContainerUrl(StorageBaseUrl(), u.Email);
             var batch = new ImportBatch(Interlocked.Increment(ref ids), new Uri(url).AbsolutePath.Trim('/'),
                 names.Select(n => new ManualUploadBatchImage { ManualUploadBatchImageId = Interlocked.Increment(ref ids), UploadedFilename = n }).ToList());
             u.ImportBatches.Add(batch);
             return new CreateImageBatchResponse { ManualUploadBatchId = batch.Id, UserId = u.UserId, StorageUrl = url, BatchImages = batch.Images };
-        }).AddEndpointFilter((c, next) =>
-        {
-            // the storage SDK reads a URL on an IP address as path-style (account first): a loopback address is named localhost
-            var r = c.HttpContext.Request;
-            var host = IPAddress.TryParse(r.Host.Host, out var ip) && IPAddress.IsLoopback(ip) ? "localhost" : r.Host.Host;
-            BaseUrl.Value = new UriBuilder(r.Scheme, host, r.Host.Port ?? -1).Uri.ToString();
-            return next(c);
         });
     }
 }
