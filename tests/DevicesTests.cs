@@ -1,5 +1,6 @@
 using System.Reflection;
 using ELLEDEX.Blazor.Consumer.Site.Client.Models;
+using ELLEDEX.Blazor.Consumer.Site.Client.Components.Shared.ComponentModal;
 using ELLEDEX.Blazor.Consumer.Site.Client.Models.DeviceSettings;
 using ELLEDEX.Blazor.Consumer.Site.Client.Pages.DevicesPage;
 using ELLEDEX.Blazor.Consumer.Site.Client.Pages.DevicesPage.DeviceInfoCard;
@@ -110,6 +111,25 @@ public class DevicesTests(Backend backend) : IClassFixture<Backend>
         Click(cut, SaveSelector);
 
         cut.WaitForAssertion(() => Assert.Contains("\"Name\":\"Dawn\"", backend.Store(email).DeviceSettings[1002][2].Settings.Single().Value), Wait);
+    }
+
+    [Fact]
+    public void ClosedScheduleDialogLeavesTheSettingsBackArrowToTheDashboard()
+    {
+        const string email = "schedule-back@example.com";
+        using var ctx = Client.Context(backend, email);
+        var modal = ctx.Render<ComponentModal>();
+        var cut = OpenSettings(ctx, email, 1002);
+        var navigation = ctx.Services.GetRequiredService<INavigationManager>();
+
+        Click(cut, "[data-testid^=btn-add-schedule]");
+        modal.WaitForAssertion(() => modal.FindComponent<SchedulerDialog>(), Wait);
+        Click(modal, ".component-modal .btn-secondary");
+        modal.WaitForAssertion(() => Assert.Empty(modal.FindComponents<SchedulerDialog>()), Wait);
+
+        Assert.False(navigation.BackHidden);
+        cut.InvokeAsync(navigation.NavigateBack).Wait();
+        cut.WaitForAssertion(() => Assert.EndsWith("/dashboard", ctx.Services.GetRequiredService<NavigationManager>().Uri), Wait);
     }
 
     [Theory]
@@ -317,6 +337,7 @@ public class DeviceSubscriptionTests(Backend backend) : IClassFixture<Backend>
             Assert.Equal(2, cut.FindComponents<DevicePlanInformationCard<DeviceModel>>().Count);
             Assert.Equal(["/purchase-images/77?app=web", "/purchase-videos/77?app=web", "/change-plan/camera/77?app=web", "/cancel-plan/77?app=web"],
                 cut.FindAll("a[data-testid$='-1001']").Select(a => a.GetAttribute("href")));
+            Assert.Empty(cut.FindAll("[data-testid$='-1002']")); // the feeder has no subscription: nothing to buy or manage
         }
         finally { Billing.Paid = false; }
     }

@@ -65,6 +65,15 @@ public class SchedulerDialogViewModel : WebViewModel
         _componentDialogService = componentDialogService;
     }
 
+    // The dialog opens over a page: the page's back arrow and back action stay as the page set them.
+    public override Task OnPreInitializedAsync() => Task.CompletedTask;
+
+    public override async Task OnInitializedAsync() => IsMobile = await _browserHelper.IsMobile();
+
+    public override void Dispose()
+    {
+    }
+
     public override void OnAfterRender(bool firstRender)
     {
         if (firstRender)
