@@ -1,4 +1,6 @@
 using ELLEDEX.Blazor.Consumer.Site.Client.Components;
+using ELLEDEX.Blazor.Consumer.Site.Client.Components.Shared;
+using ELLEDEX.Blazor.Consumer.Site.Client.Pages.Payment;
 using ELLEDEX.Blazor.Consumer.Site.Client.Models;
 using ELLEDEX.Blazor.Consumer.Site.Client.Resources;
 using ELLEDEX.Blazor.Consumer.Site.Client.Services;
@@ -121,12 +123,12 @@ public class PlansTests(Backend backend) : IClassFixture<Backend>
         await s.Open<DeviceActivationRedirectViewModel>("/activate/mid=1/sn=2", vm => (vm.ModemId, vm.SerialNumber) = ("1", "2"));
         Assert.Equal("/activate-device?app=web", s.Path);
 
-        (string Model, Action Accept)? prompt = null;
-        s.Get<IActivateDeviceDialogService>().Show += (model, serial, accept) => prompt = (model, accept);
+        var prompt = s.Ctx.Render<ActivateDeviceModal>();
         await s.Open<ManageAccountViewModel>($"/manage-account?serialNumber={Feeder}&meid={FeederMeid}");
-        Assert.Equal("FEED_HUB", prompt?.Model);
-        prompt!.Value.Accept();
+        prompt.WaitForAssertion(() => Assert.Equal("FEED_HUB", prompt.Find(".dialog-header").TextContent.Trim()));
+        prompt.Find($"[data-testid^={ActivateDeviceModal.BUTTON_ACTIVATE_DEVICE_AUTOMATION_ID}]").Click();
         Assert.Equal($"/activate-device/feeder?serialNumber={Feeder}&meid={FeederMeid}", s.Path);
+        Assert.Empty(prompt.FindAll(".modal-background"));
     }
 
     [Fact]
@@ -156,6 +158,15 @@ public class PlansTests(Backend backend) : IClassFixture<Backend>
         Assert.Equal(Math.Round(14.99 * 12 - 149.99, 2), summary.AnnualSavings);
         await summary.NextStep();
         Assert.Equal("/billing-address/112", s.Path);
+    }
+
+    [Fact]
+    public void PaymentWithoutASavedCardCannotContinue()
+    {
+        using var s = new Session(backend, "nocard@example.com");
+        var page = DevicesTests.Open<Payment>(s.Ctx, backend, "nocard@example.com", "/payment/101");
+        var next = $"[data-testid^={Payment.BUTTON_PAYMENT_CONTINUE_AUTOMATION_ID}]";
+        page.WaitForAssertion(() => Assert.True(page.Find(next).HasAttribute("disabled")), DevicesTests.Wait);
     }
 
     [Fact]

@@ -78,7 +78,8 @@ public static class Zuora
                   tell({ type: 'zuora-hpm-result', response: answer });
                 }
                 form.addEventListener('submit', function (e) { e.preventDefault(); send(); });
-                tell({ type: 'zuora-hpm-height', height: document.documentElement.scrollHeight });
+                // The form's height whenever it is laid out anew: a frame shown late, a narrower window, an error line.
+                new ResizeObserver(function () { tell({ type: 'zuora-hpm-height', height: document.body.offsetHeight }); }).observe(document.body);
                 </script></body></html>
                 """, "text/html");
         });
@@ -145,7 +146,7 @@ public static class Zuora
           var handlers = {}, current = null;
           window.addEventListener('message', function (e) {
             if (!current || e.source !== current.frame.contentWindow || e.origin !== current.origin || !e.data) return;
-            if (e.data.type === 'zuora-hpm-height') current.frame.style.height = (e.data.height + 20) + 'px';
+            if (e.data.type === 'zuora-hpm-height' && e.data.height > 0) current.frame.style.height = (e.data.height + 20) + 'px';
             if (e.data.type === 'zuora-hpm-result' && current.callback) current.callback(e.data.response);
           });
           window.Z = {

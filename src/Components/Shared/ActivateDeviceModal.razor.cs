@@ -190,6 +190,7 @@ public class ActivateDeviceModal : ComponentBase, IDisposable
         __builder.CloseElement();
         
         __builder.CloseElement();
+        __builder.CloseElement();
         }
     }
 

@@ -216,8 +216,10 @@ public class CreditCardPaymentViewModel : AuthenticatedBaseViewModel
             if (e is OpenApiClients.ApiException<OpenApiClients.CoreSubscriptionApi.ProblemDetails> exception 
                 && exception is { Result.Status: 404 } || e is HttpRequestException { StatusCode: System.Net.HttpStatusCode.NotFound })
             {
-                // A 404 means no saved card on the account, which is expected during sign-up.
+                // A 404 means no saved card on the account, which is expected during sign-up; with
+                // no card there is nothing to continue with.
                 CreditCard = CreditCardModel.Empty();
+                DisableNextButton = true;
             }
             else
             {
