@@ -51,14 +51,14 @@ public class SubscriptionsTests(Backend backend) : IClassFixture<Backend>
     }
 
     [Fact]
-    public async Task DeviceSubscriptionsListActiveDevicesAndOpenTheirPlanInfo()
+    public async Task DeviceSubscriptionsListSubscribedActiveDevicesAndOpenTheirPlanInfo()
     {
         const string email = "devsubs@example.com";
         using var s = new Session(backend, email);
         var sub = Subscribed(backend.Store(email), 102);
         backend.Store(email).Devices.Last().Status = DeviceStatusType.Canceled;
         var vm = await s.Open<DeviceSubscriptionsViewModel>("/device-subscriptions");
-        Assert.Equal(["Oak Stand", "North Ridge"], vm.ActiveDevices.Select(d => d.DeviceName));
+        Assert.Equal(["Oak Stand"], vm.ActiveDevices.Select(d => d.DeviceName)); // North Ridge is active without a subscription
         vm.NavToDeviceManagePlan(vm.ActiveDevices.First().Subscription?.SubscriptionId);
         Assert.Equal($"/plan-info/{sub.SubscriptionId}", s.Path);
     }

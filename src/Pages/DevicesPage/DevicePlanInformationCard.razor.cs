@@ -121,10 +121,9 @@ namespace ELLEDEX.Blazor.Consumer.Site.Client.Pages.DevicesPage
         protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
             var subscription = Item.Subscription;
-            // A null subscription also counts as "no cancellation pending". The manage-plan
-            // dropdown then still renders, and its URLs end up with an empty subscription id
-            // segment.
-            var noCancellationPending = subscription?.EndOnDate == null;
+            // Only a subscription without a cancellation date counts: a device with no subscription
+            // gets no buy or manage-plan links, which all need a subscription id.
+            var noCancellationPending = subscription != null && subscription.EndOnDate == null;
             // Appending the device id keeps test ids distinct when several device cards are on one
             // page.
             var deviceSuffix = "-" + Item.DeviceId.ToString();
@@ -168,8 +167,8 @@ namespace ELLEDEX.Blazor.Consumer.Site.Client.Pages.DevicesPage
                 builder.CloseElement();
             }
 
-            // Video purchase depends on the device's CanUploadVideo rather than on the
-            // subscription. It is hidden only while a cancellation is pending.
+            // Video purchase depends on the device's CanUploadVideo rather than on the plan. It is
+            // hidden without a subscription or while a cancellation is pending.
             if (Item.CanUploadVideo && noCancellationPending)
             {
                 builder.OpenElement(33, "div");

@@ -77,8 +77,8 @@ namespace ELLEDEX.Blazor.Consumer.Site.Client.ViewModels.DeviceSubscriptions
                 }
                 Devices = devicesEntity;
                 // Paused devices count as active here, so a customer with only paused devices does
-                // not see the empty state.
-                ActiveDevices = Devices.Where(d => d.Status == DeviceStatusType.Active || d.Status == DeviceStatusType.Paused).ToList();
+                // not see the empty state; a device without a subscription has no plan to show.
+                ActiveDevices = Devices.Where(d => (d.Status == DeviceStatusType.Active || d.Status == DeviceStatusType.Paused) && d.Subscription != null).ToList();
 
                 if (ActiveDevices.Count == 0)
                 {
@@ -119,9 +119,6 @@ namespace ELLEDEX.Blazor.Consumer.Site.Client.ViewModels.DeviceSubscriptions
             return true;
         }
 
-        /// <summary>
-        /// A null id gives "/plan-info/" with an empty segment.
-        /// </summary>
         public void NavToDeviceManagePlan(long? subscriptionId)
         {
 
