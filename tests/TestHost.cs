@@ -59,7 +59,7 @@ public static class Client
             ["DeepLink_Host"] = "https://localhost/app",
             ["PelsavanMobileGalleryUrl"] = "/gallery",
             ["MapboxApiUrl"] = backend.Url + "geocoding/v5/mapbox.places/",
-            ["MapboxApiKey"] = "",
+            ["MapboxApiKey"] = "pk.eyJ1Ijoic3RhbmRpbiJ9.x", // as Site/appsettings.json
         }).Build();
         var services = ctx.Services;
         services.AddSingleton<IConfiguration>(config);

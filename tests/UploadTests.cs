@@ -41,8 +41,16 @@ public class UploadTests(Backend backend) : IClassFixture<Backend>
             await page.NextStep();
             var details = Get<FolderDetailsStepViewModel>();
             await details.OnInitializedAsync();
+            var errors = new List<NotificationMessage>();
+            Get<INotificationService>().MessageReceived += errors.Add;
+            await details.OnAfterRenderAsync(true);
+            Assert.Empty(errors); // the map loads, with the host of MapboxApiUrl for its style and place search
+            Assert.Equal(backend.Url + "geocoding/v5/mapbox.places/", ctx.JSInterop.VerifyInvoke("mmMaps.setToken").Arguments[1]);
+            ctx.JSInterop.VerifyInvoke("mmMaps.loadMaps");
             details.OnInputChanged("South Field");
-            upload.SetCoordinate("-104.99,39.74", ""); // the map's move callback
+            upload.OnSearchCoordinate(); // the place search's result, "Denver, Colorado, United States"
+            upload.SetCoordinate("-104.9903,39.7392", "Denver, Colorado, United States"); // the map's move to it
+            Assert.True(details.ShowMap);
             await page.NextStep();
             Assert.Equal((UploadImagesStep.SelectImages, "Denver, Colorado"), (wizard.CurrentStep, upload.GetImageUploadInfo().City));
 
@@ -57,7 +65,9 @@ public class UploadTests(Backend backend) : IClassFixture<Backend>
 
             Assert.Equal((UploadImagesStep.Complete, 1d), (wizard.CurrentStep, progress.Progress));
             var blob = Assert.Single(Blobs.Stored.Values, b => b.Owner == email);
-            Assert.Equal(("deer.jpg", "South Field", "N"), (blob.Name, blob.Metadata["cameraname"], blob.Metadata["GPSLatitudeRef"]));
+            Assert.Equal(("deer.jpg", "South Field"), (blob.Name, blob.Metadata["cameraname"]));
+            Assert.Equal(("N", "39/1, 44/1, 21.12/1", "W", "104/1, 59/1, 25.08/1"),
+                (blob.Metadata["GPSLatitudeRef"], blob.Metadata["GPSLatitude"], blob.Metadata["GPSLongitudeRef"], blob.Metadata["GPSLongitude"]));
             await page.NextStep(); // Import more
             Assert.Equal((UploadImagesStep.Overview, 1), (wizard.CurrentStep, page.ManualUploadImageInfo.ImagesUsed));
             Assert.Contains(page.ManualUploadImageInfo.AllowedFolders, f => f.Name == "South Field");

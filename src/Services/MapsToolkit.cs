@@ -30,7 +30,11 @@ namespace ELLEDEX.Blazor.Consumer.Site.Client.Services
             _configuration = configuration;
         }
 
-        public ValueTask SetToken(string token) => js.InvokeVoidAsync("mmMaps.setToken", token);
+        /// <summary>
+        /// The script also gets the Mapbox host that MapboxApiUrl names, for the map and the place
+        /// search.
+        /// </summary>
+        public ValueTask SetToken(string token) => js.InvokeVoidAsync("mmMaps.setToken", token, _configuration["MapboxApiUrl"]);
 
         /// <summary>
         /// A null coordinate sends null longitude and latitude to the script.

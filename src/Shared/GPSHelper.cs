@@ -18,7 +18,7 @@ public static class GPSHelper
 
     /// <summary>
     /// Produces rational-style text, e.g. 45.7625 becomes "45/1, 45/1, 45/1" (0.7625*60 = 45.75
-    /// min, 0.75*60 = 45 s); seconds keep up to three decimals.
+    /// min, 0.75*60 = 45 s); seconds keep up to three decimals, with a decimal point in every culture.
     /// </summary>
     public static string ConvertToDMS(double decimalCoordinate)
     {
@@ -27,7 +27,7 @@ public static class GPSHelper
         var minutes = (int)((absCoordinate - degrees) * 60);
         var seconds = ((absCoordinate - degrees) * 60 - minutes) * 60;
 
-        return $"{degrees}/1, {minutes}/1, {seconds:0.###}/1";
+        return FormattableString.Invariant($"{degrees}/1, {minutes}/1, {seconds:0.###}/1");
     }
 }
 

@@ -1,5 +1,6 @@
 // Stands for Mapbox geocoding v5 (mapbox.places): reverse lookup to the nearest city of a small table, and forward
-// lookup by city name prefix for the map's search box. Any access_token is accepted.
+// lookup by city name prefix for the map's search box; and the styles API, whose every style is a plain background
+// (no tiles exist here). Any access_token is accepted.
 using System.Globalization;
 using System.Text;
 
@@ -46,6 +47,11 @@ public static class Geocoding
 
     public static void Map(WebApplication app)
     {
+        app.MapGet("/styles/v1/{owner}/{style}", () => Results.Json(new
+        {
+            version = 8, sources = new { },
+            layers = new[] { new { id = "background", type = "background", paint = new Dictionary<string, string> { ["background-color"] = "#ccc" } } },
+        }));
         app.MapGet("/geocoding/v5/mapbox.places/{query}.json", (string query, int? limit) =>
         {
             if (Coordinates(query) is var (lon, lat))

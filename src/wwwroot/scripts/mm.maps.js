@@ -3,6 +3,7 @@
 window.mmMaps = (function () {
     const centerUS = [-98.5795, 39.8283];
     let token = null;
+    let origin = undefined;
     let map = null;
     let searchResult = '';
 
@@ -28,13 +29,14 @@ window.mmMaps = (function () {
         await loadScript('lib/mapbox-gl/mapbox-gl.js');
         await loadScript('lib/mapbox-gl-geocoder/mapbox-gl-geocoder.min.js');
         mapboxgl.accessToken = token;
+        if (origin) mapboxgl.baseApiUrl = origin;
         map = new mapboxgl.Map({
             container: 'map',
             style: styleUri,
             center: longitude != null && latitude != null ? [longitude, latitude] : centerUS,
             zoom: zoom ?? 3
         });
-        const geocoder = new MapboxGeocoder({ accessToken: token, mapboxgl: mapboxgl, marker: false });
+        const geocoder = new MapboxGeocoder({ accessToken: token, mapboxgl: mapboxgl, marker: false, origin: origin });
         document.getElementById('geocoder').replaceChildren(geocoder.onAdd(map));
         geocoder.on('result', function (event) {
             searchResult = event.result.place_name;
@@ -46,7 +48,8 @@ window.mmMaps = (function () {
     }
 
     return {
-        setToken: function (value) { token = value; },
+        // apiUrl: the Mapbox host's geocoding address (MapboxApiUrl); its origin serves the map and the search.
+        setToken: function (value, apiUrl) { token = value; origin = apiUrl ? new URL(apiUrl).origin : undefined; },
         loadMaps: loadMaps,
         setCenter: function (longitude, latitude) { map.setCenter([longitude, latitude]); },
         setCenterUS: function () { map.setCenter(centerUS); },
