@@ -36,7 +36,8 @@ window.mmMaps = (function () {
             center: longitude != null && latitude != null ? [longitude, latitude] : centerUS,
             zoom: zoom ?? 3
         });
-        const geocoder = new MapboxGeocoder({ accessToken: token, mapboxgl: mapboxgl, marker: false, origin: origin });
+        // The result moves the map at once: the zoom that follows a search (SetZoom) would stop a flight at its start.
+        const geocoder = new MapboxGeocoder({ accessToken: token, mapboxgl: mapboxgl, marker: false, origin: origin, flyTo: { animate: false } });
         document.getElementById('geocoder').replaceChildren(geocoder.onAdd(map));
         geocoder.on('result', function (event) {
             searchResult = event.result.place_name;
