@@ -39,6 +39,9 @@ public class ImageLibraryItem : ComponentBase
     [Parameter]
     public LibraryItem Image { get; set; } = default!;
 
+    // Id and URL of the picture last handed to "loadImage" for this element.
+    private string? loadedImageKey;
+
     /// <summary>
     /// Constructs the image URL based on the LibraryItem object and parameters.
     /// </summary>
@@ -56,16 +59,18 @@ public class ImageLibraryItem : ComponentBase
     /// </summary>
     /// <param name="firstRender">Indicates if it is the first render of the component.</param>
     /// <remarks>
-    /// If it is the first render and an image is provided, it loads the image using JavaScript interop.
+    /// If it is the first render or the image changed, and an image is provided, it loads the image using JavaScript interop.
     /// </remarks>
     protected override async Task OnAfterRenderAsync(bool firstRender)
     {
-        // Runs only once: a later change of Image to another item does not reload the picture, so
-        // the old thumbnail stays in the element.
-        if (firstRender)
+        // Runs on the first render and whenever Image points to another item or picture, so the
+        // element never keeps the previous item's thumbnail.
+        string? imageKey = Image == null ? null : Image.Id + "|" + GetImageUrl(Image);
+        if (firstRender || imageKey != loadedImageKey)
         {
             if (Image != null)
             {
+                loadedImageKey = imageKey;
                 // Must run after render because the script looks up the img by the id set in
                 // BuildRenderTree; Image.Id and that id must stay equal.
                 await JSRuntime.InvokeVoidAsync("loadImage", Image.Id, GetImageUrl(Image));
