@@ -1,3 +1,4 @@
+using System;
 using ELLEDEX.Blazor.Consumer.Site.Client.Components.Shared;
 using ELLEDEX.Blazor.Consumer.Site.Client.Services;
 using Microsoft.AspNetCore.Components;
@@ -11,7 +12,7 @@ namespace ELLEDEX.Blazor.Consumer.Site.Client.Components.Layout;
 /// Top navigation bar: back button plus a slot for the page title, which pages fill through the
 /// "page-title" section.
 /// </summary>
-public class NavMenu : ComponentBase
+public class NavMenu : ComponentBase, IDisposable
 {
     [Inject] private INavigationManager Navigation { set; get; }
 
@@ -57,10 +58,10 @@ public class NavMenu : ComponentBase
     }
 
     /// <summary>
-    /// Unhooks the handler added in OnInitialized. The class does not implement IDisposable, so the
-    /// framework never calls this on its own; only an explicit call removes the subscription.
+    /// Unhooks the handler added in OnInitialized. The framework calls this through IDisposable when
+    /// the component is removed.
     /// </summary>
-    protected void Dispose()
+    public void Dispose()
     {
         Navigation.OnHasBackButtonChanged -= StateHasChanged;
     }
