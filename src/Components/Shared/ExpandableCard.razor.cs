@@ -15,6 +15,7 @@ public class ExpandableCard : ComponentBase
     public const string EXPANDABLE_CARD_AUTOMATION_ID = "expandable-card";
     private const string CssScope = "b-o0388z94fz";
     private ElementReference collapseDiv;
+    private bool appliedShowCardBody;
 
     /// <summary>
     /// The fragment containing the card body.
@@ -83,10 +84,11 @@ public class ExpandableCard : ComponentBase
     /// <returns></returns>
     protected override async Task OnAfterRenderAsync(bool firstRender)
     {
-        // Runs once so the starting height matches the initial ShowCardBody. Later changes go
-        // through Toggle.
-        if (firstRender)
+        // Runs on the first render so the starting height matches the initial ShowCardBody, and again
+        // whenever ShowCardBody differs from the height last applied (e.g. a parent re-render).
+        if (firstRender || appliedShowCardBody != ShowCardBody)
         {
+            appliedShowCardBody = ShowCardBody;
             //Invoke the JS function to set the height of the expandable card.  This must be done here to ensure that the height is set correctly
             await JSRuntime.InvokeVoidAsync("expandableCard.setHeight", collapseDiv, ShowCardBody);
         }
@@ -103,6 +105,7 @@ public class ExpandableCard : ComponentBase
         // This flips the component's own copy of the parameter. A parent that re-renders with a
         // different value will overwrite it.
         ShowCardBody = !ShowCardBody;
+        appliedShowCardBody = ShowCardBody;
         await JSRuntime.InvokeVoidAsync("expandableCard.setHeight", collapseDiv, ShowCardBody);
     }
     #endregion
