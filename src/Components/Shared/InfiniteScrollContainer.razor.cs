@@ -13,6 +13,7 @@ public class InfiniteScrollContainer : ComponentBase, IDisposable
 {
     private const string CssScope = "b-n43vs6p65s";
     private ElementReference scrollContainer = default;
+    private DotNetObjectReference<InfiniteScrollContainer>? objRef;
 
     /// <summary>
     /// Child content of the InfiniteScrollContainer.
@@ -76,7 +77,8 @@ public class InfiniteScrollContainer : ComponentBase, IDisposable
         if (firstRender)
         {
             // Pass the DotNetObjectReference to JavaScript to allow this container to load more when needed.
-            await JS.InvokeVoidAsync("addInfiniteScrollHandler", scrollContainer, DotNetObjectReference.Create(this));
+            objRef = DotNetObjectReference.Create(this);
+            await JS.InvokeVoidAsync("addInfiniteScrollHandler", scrollContainer, objRef);
         }
     }
     #endregion
@@ -112,6 +114,7 @@ public class InfiniteScrollContainer : ComponentBase, IDisposable
         // The call is not awaited because Dispose is synchronous. The handler removal is fired
         // without waiting for its result.
         JS.InvokeVoidAsync("removeInfiniteScrollHandler", scrollContainer);
+        objRef?.Dispose();
     }
     #endregion
 }
