@@ -70,6 +70,7 @@ public class MonthPickerModal : ComponentBase
     public EventCallback CancelClicked { get; set; }
 
     private string _formattedDate = string.Empty;
+    private bool _dateSupplied;
 
     #region Rendering
     protected override void BuildRenderTree(RenderTreeBuilder builder)
@@ -239,8 +240,8 @@ public class MonthPickerModal : ComponentBase
         builder.AddComponentParameter(112, "disabled", IsDisabled);
         builder.AddComponentParameter(113, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, ShowModal));
         builder.AddComponentParameter(114, "style", "background-color: inherit; cursor: pointer; padding-right: 30px; position: relative;");
-        // The box shows _formattedDate, which is updated only on parameter set and on a successful
-        // Save, not on each radio change.
+        // The box shows _formattedDate, which is updated only when the month or year parameter is
+        // set and on a successful Save, not on each radio change.
         builder.AddComponentParameter(115, "Value", _formattedDate);
         builder.AddComponentParameter(116, "ValueChanged", EventCallback.Factory.Create<string>(this, value => _formattedDate = value));
         builder.AddComponentParameter(117, "ValueExpression", (Expression<Func<string>>)(() => _formattedDate));
@@ -255,11 +256,21 @@ public class MonthPickerModal : ComponentBase
     #endregion
 
     #region Protected Methods
+    public override Task SetParametersAsync(ParameterView parameters)
+    {
+        _dateSupplied = parameters.TryGetValue<int?>(nameof(SelectedMonth), out _)
+            || parameters.TryGetValue<int?>(nameof(SelectedYear), out _);
+        return base.SetParametersAsync(parameters);
+    }
+
     protected override void OnParametersSet()
     {
         // Formats the text before the defaults below are applied, so unset parameters show "Date"
         // rather than the current month.
-        SetDisplayText();
+        if (_dateSupplied || _formattedDate.Length == 0)
+        {
+            SetDisplayText();
+        }
 
         // Fills an unset month or year with the current date so the radios have a checked item
         // when the modal opens.
