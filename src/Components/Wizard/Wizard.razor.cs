@@ -24,6 +24,12 @@ public class Wizard : ComponentBase
 
     private List<RenderFragment> WizardSteps = [];
 
+    public override Task SetParametersAsync(ParameterView parameters)
+    {
+        WizardSteps.Clear();
+        return base.SetParametersAsync(parameters);
+    }
+
     protected override void BuildRenderTree(RenderTreeBuilder __builder)
     {
         __builder.OpenElement(0, "div");
