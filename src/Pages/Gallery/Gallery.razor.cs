@@ -113,7 +113,7 @@ namespace ELLEDEX.Blazor.Consumer.Site.Client.Pages.Gallery
 		{
 			// Library is left out, so it gets an empty parameter set; it declares no
 			// OnCollectionItemSelected parameter and never enters detail view.
-			return SelectedCollection!.ViewMode switch
+			return CurrentView switch
 			{
 				GalleryViewMode.Album or GalleryViewMode.SavedFilters or GalleryViewMode.SmartTags
 					or GalleryViewMode.SharedGalleries or GalleryViewMode.DeerCensus => new Dictionary<string, object?>
