@@ -63,6 +63,7 @@ public class CancelPlanSurvey : AuthenticatedComponent<CancelPlanSurveyViewModel
     /// </summary>
     protected override async Task OnParametersSetAsync()
     {
+        ViewModel.SubscriptionId = SubscriptionId;
         await base.OnParametersSetAsync();
         StateHasChanged();
     }
