@@ -27,6 +27,7 @@ public abstract class BaseComponent<TViewModel> :
         // This subscription makes every SetValue on the view model trigger StateHasChanged.
         ViewModel.PropertyChanged += OnViewModelPropertyChanged;
 
+        ViewModel.OnInitialized();
         base.OnInitialized();
     }
 
