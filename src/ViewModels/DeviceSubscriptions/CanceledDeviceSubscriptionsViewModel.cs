@@ -155,7 +155,15 @@ namespace ELLEDEX.Blazor.Consumer.Site.Client.ViewModels.DeviceSubscriptions
                 {
                     if (result == ButtonType.Yes)
                     {
-                        await RemoveDeviceAsync(device);
+                        try
+                        {
+                            await RemoveDeviceAsync(device);
+                        }
+                        catch (Exception ex)
+                        {
+                            HideProgressIndicator();
+                            _notificationService.ShowError(ex.Message);
+                        }
                     }
 
                 }, LayoutType.Mobile);
@@ -165,8 +173,8 @@ namespace ELLEDEX.Blazor.Consumer.Site.Client.ViewModels.DeviceSubscriptions
         {
             ShowProgressIndicator("Loading...");
 
-            // If this call throws, the progress indicator is not hidden and no error message is
-            // shown, since nothing here catches it.
+            // If this call throws, the caller in RemoveDevice hides the progress indicator and
+            // shows the error message.
             var result = await _coreSubscriptionClient.RemoveCancelledModemAsync(device.ModemId);
 
             HideProgressIndicator();
