@@ -89,13 +89,14 @@ namespace ELLEDEX.Blazor.Consumer.Site.Client.ViewModels.DeviceSubscriptions
                     await _jSRuntime.InvokeVoidAsync("changeStyle.setPageStyle");
                 }
 
-                // The indicator is hidden only on success; when loading throws it stays visible,
-                // because there is no finally block.
+                // The indicator is hidden here on success; when loading throws, the catch block
+                // hides it.
                 HideProgressIndicator();
                 await base.OnInitializedAsync();
             }
             catch (Exception ex)
             {
+                HideProgressIndicator();
                 _notificationService.ShowError(ex.Message);
                 // Rethrows after the notification so the failure still reaches the caller.
                 throw;
