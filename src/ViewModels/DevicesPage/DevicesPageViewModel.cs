@@ -101,24 +101,32 @@ public class DevicesPageViewModel : WebViewModel
     private async Task UndoCancellation(DeviceModel device)
     {
         ShowProgressIndicator("Loading...");
-        var resp = await subscriptionApiClient.UndoPendingCancellationAsync(new UndoPendingCancellationRequest
+        try
         {
-            ActiveModemSubscriptionId = device.Subscription!.SubscriptionId
-        });
-        // The indicator is hidden only when the call returns; an exception from the API leaves it
-        // showing.
-        HideProgressIndicator();
-        if (!resp.Success)
-        {
-            notificationService.ShowError(localizer["GenericErrorMessage"]);
+            var resp = await subscriptionApiClient.UndoPendingCancellationAsync(new UndoPendingCancellationRequest
+            {
+                ActiveModemSubscriptionId = device.Subscription!.SubscriptionId
+            });
+            // The indicator is hidden when the call returns; an exception from the API hides it in
+            // the catch below.
+            HideProgressIndicator();
+            if (!resp.Success)
+            {
+                notificationService.ShowError(localizer["GenericErrorMessage"]);
+            }
+            else
+            {
+                // Clearing EndOnDate and CanUndoCancellation locally keeps the card in step with the
+                // server without reloading the list.
+                device.Subscription.EndOnDate = null;
+                device.Subscription.CanUndoCancellation = false;
+                OnPropertyChanged("Devices");
+            }
         }
-        else
+        catch (Exception)
         {
-            // Clearing EndOnDate and CanUndoCancellation locally keeps the card in step with the
-            // server without reloading the list.
-            device.Subscription.EndOnDate = null;
-            device.Subscription.CanUndoCancellation = false;
-            OnPropertyChanged("Devices");
+            HideProgressIndicator();
+            notificationService.ShowError(localizer["GenericErrorMessage"]);
         }
     }
 
