@@ -170,6 +170,20 @@ public class PlansTests(Backend backend) : IClassFixture<Backend>
     }
 
     [Fact]
+    public async Task SwitchingBackToAnExpiredSavedCardCannotContinue()
+    {
+        const string email = "expired@example.com";
+        using var s = new Session(backend, email);
+        backend.Store(email).Card = PlansBillingTests.Card() with { ExpirationYear = DateTime.UtcNow.Year - 1 };
+        var page = DevicesTests.Open<Payment>(s.Ctx, backend, email, "/payment/101");
+        var next = $"[data-testid^={Payment.BUTTON_PAYMENT_CONTINUE_AUTOMATION_ID}]";
+        page.WaitForAssertion(() => Assert.True(page.Find(next).HasAttribute("disabled")), DevicesTests.Wait);
+        await page.Find($"[data-testid^={CreditCardInformationCard<CreditCardModel>.CARDONFILE_CHECKBOX_AUTOMATION_ID}]")
+            .ChangeAsync(new ChangeEventArgs { Value = true });
+        Assert.True(page.Find(next).HasAttribute("disabled"));
+    }
+
+    [Fact]
     public async Task HuntPlanningSelectionAndSummaryGoToTheCardStep()
     {
         using var s = new Session(backend, "hunt@example.com");

@@ -154,9 +154,10 @@ public class CreditCardPaymentViewModel : AuthenticatedBaseViewModel
 
         if (!UseCreditCardOnFile)
         {
-            // Switching back to a saved card re-enables Next without re-running validation.
+            // Switching back to a saved card re-enables Next, then re-runs validation on it.
             DisableNextButton = false;
             UseCreditCardOnFile = true;
+            ValidateCreditCardInformation();
         }
         else
         {
