@@ -50,4 +50,10 @@ public partial class MessageList : AuthenticatedComponent<MessageListViewModel>
     {
         ViewModel.LoadMessageBatch();
     }
+
+    public override void Dispose()
+    {
+        dotNetRef?.Dispose();
+        base.Dispose();
+    }
 }
