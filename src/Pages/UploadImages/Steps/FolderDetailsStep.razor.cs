@@ -84,8 +84,8 @@ public class FolderDetailsStep : BaseComponent<FolderDetailsStepViewModel>
 		builder.AddComponentParameter(28, "class", ViewModel.InputClass);
 		builder.AddComponentParameter(29, "id", "cameraFolderName");
 		builder.AddComponentParameter(30, "placeholder", "");
-		// The input is disabled whenever ViewModel.IsFolderNameEmpty is true.
-		builder.AddComponentParameter(31, "disabled", ViewModel.IsFolderNameEmpty);
+		// The input is disabled whenever ViewModel.HasSelectedFolderName is true.
+		builder.AddComponentParameter(31, "disabled", ViewModel.HasSelectedFolderName);
 		// oninput fires on every keystroke, while ValueChanged fires only on change. This lets the
 		// view model validate while the user types.
 		builder.AddComponentParameter(32, "oninput", EventCallback.Factory.Create<ChangeEventArgs>(this, (ChangeEventArgs e) =>

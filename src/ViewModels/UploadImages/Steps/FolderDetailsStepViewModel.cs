@@ -46,9 +46,9 @@ namespace ELLEDEX.Blazor.Consumer.Site.Client.ViewModels.UploadImages.Steps
 
         public bool ShowMap { get; set; }
         /// <summary>
-        /// True when a selected folder name is present, regardless of what the name suggests.
+        /// True when a selected folder name is present.
         /// </summary>
-        public bool IsFolderNameEmpty => !string.IsNullOrEmpty(SelectedFolderName);
+        public bool HasSelectedFolderName => !string.IsNullOrEmpty(SelectedFolderName);
 
         public string ValidationMessage { get; set; }
 
