@@ -261,7 +261,7 @@ public class SchedulerDialogViewModel : WebViewModel
         {
             // The schedule being edited is excluded by Order so it never overlaps itself.
             var existing = ExistingSchedules.Where(x => x.Order != Scheduler.Order).ToList();
-            var daysNotOverlapped = new List<ScheduleSettingModel>();
+            var schedulesSharingADay = new List<ScheduleSettingModel>();
             foreach (var item in existing)
             {
                 var days = Enum.GetValues(typeof(DayOfWeek))
@@ -278,14 +278,14 @@ public class SchedulerDialogViewModel : WebViewModel
                     if (existScheduleDay)
                     {
                         hasConflictingDay = true;
-                        daysNotOverlapped.Add(item);
+                        schedulesSharingADay.Add(item);
                         break;
                     }
                 }
             }
 
-            // Despite its name, this list holds only the schedules that share at least one day.
-            existing = daysNotOverlapped;
+            // Only the schedules that share at least one day are checked for overlapping times.
+            existing = schedulesSharingADay;
 
             if (hasConflictingDay)
             {
