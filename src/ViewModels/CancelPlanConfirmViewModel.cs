@@ -284,10 +284,9 @@ public class CancelPlanConfirmViewModel : AuthenticatedBaseViewModel
     }
 
     /// <summary>
-    /// Despite the name this runs synchronously; it leaves the flow to where the user came from
-    /// without cancelling.
+    /// Leaves the flow to where the user came from without cancelling.
     /// </summary>
-    public void KeepSubscriptionPlanAsync()
+    public void KeepSubscriptionPlan()
     {
         if (IsHuntPlanningSubscription)
         {

@@ -173,7 +173,7 @@ public class CancelPlanSurveyViewModel : AuthenticatedBaseViewModel
     /// <summary>
     /// Web users go to the dashboard; mobile users are sent back into the app through a deep link.
     /// </summary>
-    public void KeepSubscriptionPlanAsync()
+    public void KeepSubscriptionPlan()
     {
         if (AppType == "web")
         {

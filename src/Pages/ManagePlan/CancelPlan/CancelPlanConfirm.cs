@@ -205,7 +205,7 @@ namespace ELLEDEX.Blazor.Consumer.Site.Client.Pages.ManagePlan.CancelPlan
             builder.AddAttribute(101, "class", "col-md-12 m-0 py-2");
             builder.OpenElement(102, "button");
             builder.AddAttribute(103, "class", "btn btn-primary rounded-pill w-100");
-            builder.AddAttribute(104, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, ViewModel.KeepSubscriptionPlanAsync));
+            builder.AddAttribute(104, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, ViewModel.KeepSubscriptionPlan));
             AddTestId(builder, 105, KEEP_PLAN_AUTOMATION_ID);
             builder.AddContent(106, Loc["KeepPlan"].Value);
             builder.CloseElement();
@@ -220,7 +220,7 @@ namespace ELLEDEX.Blazor.Consumer.Site.Client.Pages.ManagePlan.CancelPlan
                 builder.AddAttribute(111, "class", "col-md-12 m-0 py-2");
                 builder.OpenElement(112, "button");
                 builder.AddAttribute(113, "class", "btn btn-primary rounded-pill w-100");
-                builder.AddAttribute(114, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, ViewModel.KeepSubscriptionPlanAsync));
+                builder.AddAttribute(114, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, ViewModel.KeepSubscriptionPlan));
                 AddTestId(builder, 115, KEEP_PLAN_AUTOMATION_ID);
                 builder.AddContent(116, Loc["KeepPlan"].Value);
                 builder.CloseElement();
