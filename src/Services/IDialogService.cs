@@ -9,13 +9,12 @@ public interface IDialogService
     /// </summary>
     event Action<DialogEventArgs, Func<ButtonType, Task>> Show;
 
-    void ShowInformationDialogAsync(string message, string caption, LayoutType style = LayoutType.Mobile);
+    void ShowInformationDialog(string message, string caption, LayoutType style = LayoutType.Mobile);
     /// <summary>
-    /// Despite the name these return void; the pressed button reaches the caller only through the
-    /// callback.
+    /// These return at once; the pressed button reaches the caller only through the callback.
     /// </summary>
-    void ShowDialogAsync(string message, string caption, MessageButton button, Func<ButtonType, Task> callback = null, LayoutType style = LayoutType.Mobile);
-    void ShowDialogAsync(string message, string caption, MessageButton button, DialogOptions options, Func<ButtonType, Task>? callback = null, LayoutType style = LayoutType.Mobile);
+    void ShowDialog(string message, string caption, MessageButton button, Func<ButtonType, Task> callback = null, LayoutType style = LayoutType.Mobile);
+    void ShowDialog(string message, string caption, MessageButton button, DialogOptions options, Func<ButtonType, Task>? callback = null, LayoutType style = LayoutType.Mobile);
     /// <summary>
     /// Awaitable form: the task yields the ButtonType that was pressed.
     /// </summary>

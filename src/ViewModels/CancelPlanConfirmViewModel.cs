@@ -197,7 +197,7 @@ public class CancelPlanConfirmViewModel : AuthenticatedBaseViewModel
             {
                 // Hunt-planning plans call no API here; the local confirmation text is shown and
                 // OK leads to the plan info page.
-                _dialogService.ShowDialogAsync(PopUpAlertBodyMock, PopUpAlertTitleMock, DialogService.MessageButton.OK, NavigateToPlanInfoPageCallback, AppType == "web" ? DialogService.LayoutType.Web : DialogService.LayoutType.Mobile);
+                _dialogService.ShowDialog(PopUpAlertBodyMock, PopUpAlertTitleMock, DialogService.MessageButton.OK, NavigateToPlanInfoPageCallback, AppType == "web" ? DialogService.LayoutType.Web : DialogService.LayoutType.Mobile);
             }
             else
             {
@@ -212,7 +212,7 @@ public class CancelPlanConfirmViewModel : AuthenticatedBaseViewModel
                 {
                     // Layout follows the app type: web gets the fixed web layout, everything else
                     // the form-sheet layout.
-                    _dialogService.ShowDialogAsync(cancellationResponse.PopUp.AlertBody, cancellationResponse.PopUp.AlertTitle, DialogService.MessageButton.OK, NavigateToManagePlanPageCallback, AppType == "web" ? DialogService.LayoutType.Web : DialogService.LayoutType.Mobile);
+                    _dialogService.ShowDialog(cancellationResponse.PopUp.AlertBody, cancellationResponse.PopUp.AlertTitle, DialogService.MessageButton.OK, NavigateToManagePlanPageCallback, AppType == "web" ? DialogService.LayoutType.Web : DialogService.LayoutType.Mobile);
                 }
             }
         }

@@ -83,7 +83,7 @@ namespace ELLEDEX.Blazor.Consumer.Site.Client.Pages.DevicesPage
                 </div>
             </div>";
 
-            DialogService.ShowDialogAsync(contentText, Localizer["PlanChangePending"], Services.DialogService.MessageButton.OK, null, Services.DialogService.LayoutType.Web);
+            DialogService.ShowDialog(contentText, Localizer["PlanChangePending"], Services.DialogService.MessageButton.OK, null, Services.DialogService.LayoutType.Web);
             await Task.CompletedTask;
         }
 

@@ -111,7 +111,7 @@ namespace ELLEDEX.Blazor.Consumer.Site.Client.Pages.DevicesPage
         private Action OnDeleteHandler(ScheduleSettingModel schedule)
         {
             return () =>
-                _dialogService.ShowDialogAsync("Are you sure you want to delete this schedule?", "Delete Schedule",
+                _dialogService.ShowDialog("Are you sure you want to delete this schedule?", "Delete Schedule",
                     DialogService.MessageButton.YesNo,
                     new DialogService.DialogOptions(new[] { "Delete", "Cancel" }, false),
                     async button =>

@@ -56,23 +56,23 @@ namespace ELLEDEX.Blazor.Consumer.Site.Client.Services.DialogService
     {
         public event Action<DialogEventArgs, Func<ButtonType, Task>> Show;
 
-        public void ShowInformationDialogAsync(string message, string caption, LayoutType style = LayoutType.Mobile)
+        public void ShowInformationDialog(string message, string caption, LayoutType style = LayoutType.Mobile)
         {
             // Shows an OK-only dialog with no callback.
-            ShowDialogAsync(message, caption, MessageButton.OK, null, style);
+            ShowDialog(message, caption, MessageButton.OK, null, style);
         }
 
-        public void ShowDialogAsync(
+        public void ShowDialog(
             string message,
             string caption,
             MessageButton button,
             Func<ButtonType, Task> callback = null,
             LayoutType style = LayoutType.Mobile)
         {
-            ShowDialogAsync(message, caption, button, DialogOptions.Default(), callback, style);
+            ShowDialog(message, caption, button, DialogOptions.Default(), callback, style);
         }
 
-        public void ShowDialogAsync(
+        public void ShowDialog(
             string message,
             string caption,
             MessageButton button,

@@ -132,7 +132,7 @@ namespace ELLEDEX.Blazor.Consumer.Site.Client.ViewModels.DeviceActivation
                 if (DeviceData.SerialNumber.StartsWith("E1303", StringComparison.CurrentCulture)
                     || DeviceData.SerialNumber.StartsWith("13033", StringComparison.CurrentCulture))
                 {
-                    _dialogService.ShowDialogAsync(_localizer["SunsetDeviceText"], _localizer["ActivationNotProcessed"],
+                    _dialogService.ShowDialog(_localizer["SunsetDeviceText"], _localizer["ActivationNotProcessed"],
                         DialogService.MessageButton.OK, null, DialogService.LayoutType.Mobile);
                     return;
                 }

@@ -102,7 +102,7 @@ namespace ELLEDEX.Blazor.Consumer.Site.Client.ViewModels.DeviceActivation
                     || DeviceData.SerialNumber.StartsWith("13033", StringComparison.CurrentCulture))
                     {
                         await _jsRuntime.InvokeVoidAsync("resumeScanning");
-                        _dialogService.ShowDialogAsync(_localizer["SunsetDeviceText"], _localizer["ActivationNotProcessed"],
+                        _dialogService.ShowDialog(_localizer["SunsetDeviceText"], _localizer["ActivationNotProcessed"],
                         DialogService.MessageButton.OK, null, DialogService.LayoutType.Mobile);
                         return;
                     }

@@ -146,7 +146,7 @@ namespace ELLEDEX.Blazor.Consumer.Site.Client.ViewModels.DeviceSubscriptions
                 false
             );
 
-            _dialogService.ShowDialogAsync(
+            _dialogService.ShowDialog(
                 _localizer["ConfirmRemoveDescription"],
                 _localizer["ConfirmRemoveTitle"],
                 MessageButton.YesNo,

@@ -85,7 +85,7 @@ public class DevicesPageViewModel : WebViewModel
         }, IsMobile);
         // The dialog text is built as HTML, so localized strings are inserted unescaped into the
         // markup.
-        dialogService.ShowDialogAsync(device.DeviceType == "feeder" ? feederDescription : description,
+        dialogService.ShowDialog(device.DeviceType == "feeder" ? feederDescription : description,
             localizer["UndoPendingCancellation"],
             DialogService.MessageButton.YesNo, options, async result =>
             {
@@ -136,7 +136,7 @@ public class DevicesPageViewModel : WebViewModel
         // request.
         if (device.ModemBatteryLevel < 30)
         {
-            dialogService.ShowInformationDialogAsync(
+            dialogService.ShowInformationDialog(
                 string.Join("<br>", localizer["DeviceFirmwareUpdateLowBatteryDescription1"],
                     localizer["DeviceFirmwareUpdateLowBatteryDescription2"],
                     localizer["DeviceFirmwareUpdateLowBatteryDescription3"]),
@@ -148,7 +148,7 @@ public class DevicesPageViewModel : WebViewModel
             await consumerApiClient.AcceptSoftwareUpdateAsync(request);
             // The offered version is cleared so the update prompt disappears once requested.
             device.AvailableUpdateVersion = null;
-            dialogService.ShowInformationDialogAsync(
+            dialogService.ShowInformationDialog(
                 string.Join("<br>", localizer["DeviceFirmwareUpdateRequestedDescription1"],
                     localizer["DeviceFirmwareUpdateRequestedDescription2"]),
                 localizer["DeviceFirmwareUpdateRequestedTitle"]);

@@ -162,9 +162,9 @@ public class PurchaseImagesViewModel : AuthenticatedBaseViewModel
 
     public void ShowBuyImagesDialog(int planId)
     {
-        // The dialog is not awaited, so this method returns before the user chooses; the purchase
+        // ShowDialog returns at once, so this method returns before the user chooses; the purchase
         // runs only from the Yes callback.
-        _dialogService.ShowDialogAsync(
+        _dialogService.ShowDialog(
         _localizer["ConfirmationBuyImages"],
         _localizer["ConfirmationTitleBuyImages"],
         DialogService.MessageButton.YesNo,
@@ -218,9 +218,9 @@ public class PurchaseImagesViewModel : AuthenticatedBaseViewModel
             _notificationService.ShowError(debugResponse.Message);
             return;
         }
-        // The success dialog is not awaited, so the indicator is hidden right away while the
+        // ShowDialog returns at once, so the indicator is hidden right away while the success
         // dialog is still open.
-        _dialogService.ShowDialogAsync(
+        _dialogService.ShowDialog(
             _localizer["SuccessfullyPurchased"],
             _localizer["Success"],
             DialogService.MessageButton.OK,

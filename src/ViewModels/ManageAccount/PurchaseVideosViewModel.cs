@@ -205,7 +205,7 @@ public class PurchaseVideosViewModel : AuthenticatedBaseViewModel
         // receives the button type.
         SelectedPlanId = planId;
 
-        _dialogService.ShowDialogAsync(
+        _dialogService.ShowDialog(
         _localizer["ConfirmationBuyVideos"],
         _localizer["ConfirmationTitleBuyVideos"],
         DialogService.MessageButton.YesNo,
@@ -243,7 +243,7 @@ public class PurchaseVideosViewModel : AuthenticatedBaseViewModel
 
             if (response.Success)
             {
-                _dialogService.ShowDialogAsync(
+                _dialogService.ShowDialog(
                 _localizer["SuccessfullyPurchased"],
                 _localizer["Success"],
                 DialogService.MessageButton.OK,

@@ -242,9 +242,9 @@ namespace ELLEDEX.Blazor.Consumer.Site.Client.ViewModels.ManagePlan
 				// information dialog and no switch.
 				if (CurrentPlan.IsProMonthlyOrAnnual() || (CurrentPlan.IsAnnualPlan() && SelectedPlan.IsProMonthly()))
 				{
-					// The dialog task is not awaited, so errors it raises later are not caught
+					// ShowInformationDialog returns at once, so errors raised later are not caught
 					// here.
-					_dialogService.ShowInformationDialogAsync(_localizer["CameraChangePlanWhenCurrentPlanIsTieredMessage"], _localizer["CameraChangePlanWhenCurrentPlanIsTieredTitle"], LayoutType);
+					_dialogService.ShowInformationDialog(_localizer["CameraChangePlanWhenCurrentPlanIsTieredMessage"], _localizer["CameraChangePlanWhenCurrentPlanIsTieredTitle"], LayoutType);
 				}
 				else if (CurrentPlan.CanSwitchNotProSeriesPlan(SelectedPlan))
 				{
@@ -253,7 +253,7 @@ namespace ELLEDEX.Blazor.Consumer.Site.Client.ViewModels.ManagePlan
 						// Choosing an annual plan requires a confirmation; the navigation happens
 						// in ConfirmUpgradeCallbackAsync.
 						DialogService.DialogOptions dialogOptions = new DialogService.DialogOptions([_localizer["YesProceedWithActualPlan"], _localizer["NoChooseAnotherPlan"]], true);
-						_dialogService.ShowDialogAsync(_localizer["FeederChangePlanConfirmationMessage"], _localizer["FeederChangePlanConfirmationTitle"], DialogService.MessageButton.YesNo, dialogOptions, ConfirmUpgradeCallbackAsync, LayoutType);
+						_dialogService.ShowDialog(_localizer["FeederChangePlanConfirmationMessage"], _localizer["FeederChangePlanConfirmationTitle"], DialogService.MessageButton.YesNo, dialogOptions, ConfirmUpgradeCallbackAsync, LayoutType);
 					}
 					else
 					{
@@ -265,7 +265,7 @@ namespace ELLEDEX.Blazor.Consumer.Site.Client.ViewModels.ManagePlan
 				}
 				else
 				{
-					_dialogService.ShowDialogAsync(_localizer["CameraChangePlanNotSupportedMessage"], _localizer["CameraChangePlanNotSupportedTitle"], DialogService.MessageButton.OK, null, LayoutType);
+					_dialogService.ShowDialog(_localizer["CameraChangePlanNotSupportedMessage"], _localizer["CameraChangePlanNotSupportedTitle"], DialogService.MessageButton.OK, null, LayoutType);
 				}
 			}
 			catch (NotSupportedException ex)

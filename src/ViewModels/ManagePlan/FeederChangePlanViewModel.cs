@@ -101,7 +101,7 @@ namespace ELLEDEX.Blazor.Consumer.Site.Client.ViewModels.ManagePlan
             if (SelectedPlan?.Price > CurrentPlan?.Price)
             {
                 var dialogOptions = new DialogOptions(new string[] { _localizer["YesProceedWithActualPlan"], _localizer["NoChooseAnotherPlan"] }, true);
-                _dialogService.ShowDialogAsync(_localizer["FeederChangePlanConfirmationMessage"],
+                _dialogService.ShowDialog(_localizer["FeederChangePlanConfirmationMessage"],
                                           _localizer["FeederChangePlanConfirmationTitle"],
                                           MessageButton.YesNo,
                                           dialogOptions,

@@ -100,7 +100,7 @@ namespace ELLEDEX.Blazor.Consumer.Site.Client.ViewModels.ManagePlan
             {
                 // The dialog is always shown in the mobile layout here, whatever layout the page
                 // uses.
-                dialogService.ShowDialogAsync(localizer["UndoCancelPlanSuccessMessage"],
+                dialogService.ShowDialog(localizer["UndoCancelPlanSuccessMessage"],
                                               localizer["UndoCancellationSuccess"],
                                               MessageButton.OK,
                                               SetUndoCancelationCallback,

@@ -130,9 +130,9 @@ namespace ELLEDEX.Blazor.Consumer.Site.Client.ViewModels.MessageCenter
             // Stored before the dialog opens because the confirmation callback reads this field
             // rather than the message passed in.
             MessageIdToBeDeleted = message.Id;
-            // The dialog task is not awaited, so this method returns before the user answers;
+            // ShowDialog returns at once, so this method returns before the user answers;
             // deletion happens only in the callback.
-            _dialogService.ShowDialogAsync("Are you sure you want to delete this message permanently?", "Delete Message Confirmation",
+            _dialogService.ShowDialog("Are you sure you want to delete this message permanently?", "Delete Message Confirmation",
                 DialogService.MessageButton.YesNo, new DialogService.DialogOptions(["Delete", "Cancel"], false),
                 async (type) =>
                 {

@@ -302,7 +302,7 @@ namespace ELLEDEX.Blazor.Consumer.Site.Client.ViewModels.PlanSelection
                 // press OK.
                 if (previewResponse.PlanName == null)
                 {
-                    _dialogService.ShowDialogAsync(_localizer["PreviewFailedMessage"],
+                    _dialogService.ShowDialog(_localizer["PreviewFailedMessage"],
                                _localizer["PreviewFailedTitle"], DialogService.MessageButton.OK,
                                async (buttonType) =>
                                {

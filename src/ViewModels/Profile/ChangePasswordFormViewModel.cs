@@ -216,7 +216,7 @@ public class ChangePasswordFormViewModel : AuthenticatedBaseViewModel
             {
                 _passwordNotCorrect.Add(() => ChangePasswordModel.CurrentPassword, _localizer!["CurrentPasswordNotCorrect"]);
                 _changePasswordContext?.NotifyValidationStateChanged();
-                _dialogService.ShowInformationDialogAsync(_localizer!["TryAgain"], _localizer!["PasswordIncorrect"], DialogService.LayoutType.Mobile);
+                _dialogService.ShowInformationDialog(_localizer!["TryAgain"], _localizer!["PasswordIncorrect"], DialogService.LayoutType.Mobile);
             }
         }
         else

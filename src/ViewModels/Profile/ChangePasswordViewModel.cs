@@ -105,7 +105,7 @@ public class ChangePasswordViewModel : AuthenticatedBaseViewModel
             var result = await _coreConsumerApiClient!.UpdatePasswordAsync(changePasswordParameters);
             if (result != null)
             {
-                _dialogService!.ShowInformationDialogAsync(_localizer!["PasswordSuccessfullyChanged"], _localizer!["Success"], DialogService.LayoutType.Mobile);
+                _dialogService!.ShowInformationDialog(_localizer!["PasswordSuccessfullyChanged"], _localizer!["Success"], DialogService.LayoutType.Mobile);
                 ChangePasswordModel = ChangePasswordModel.Empty();
                 return true;
             }

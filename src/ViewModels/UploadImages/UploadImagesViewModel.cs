@@ -320,8 +320,8 @@ namespace ELLEDEX.Blazor.Consumer.Site.Client.ViewModels.UploadImages
                 _localizer["Cancel"] 
             }, true);
 
-            // The dialog task is not awaited. The result arrives through the callback below.
-            _dialogService.ShowDialogAsync(
+            // ShowDialog returns at once. The result arrives through the callback below.
+            _dialogService.ShowDialog(
                 _localizer["ConfirmCancelDescription"],
                 _localizer["ConfirmCancelTitle"],
                 MessageButton.YesNo,
