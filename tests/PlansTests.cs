@@ -73,9 +73,9 @@ public class PlansTests(Backend backend) : IClassFixture<Backend>
     {
         using var s = new Session(backend, "start@example.com");
         var vm = await s.Open<DeviceActivationViewModel>("/activate-device");
-        vm.NavigateToManualEntryAsync();
+        vm.NavigateToManualEntry();
         Assert.Equal("/activate-manual-entry", s.Path);
-        vm.NavigateToScanAsync();
+        vm.NavigateToScan();
         Assert.Equal("/activate-qr-scanner", s.Path);
     }
 

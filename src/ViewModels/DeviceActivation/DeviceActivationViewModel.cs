@@ -19,11 +19,11 @@ namespace ELLEDEX.Blazor.Consumer.Site.Client.ViewModels.DeviceActivation
         {
             _navigationManager = navigationManager;
         }
-        public void NavigateToManualEntryAsync()
+        public void NavigateToManualEntry()
         {
             _navigationManager.NavigateTo("/activate-manual-entry");
         }
-        public void NavigateToScanAsync()
+        public void NavigateToScan()
         {
             _navigationManager.NavigateTo("/activate-qr-scanner");
         }
