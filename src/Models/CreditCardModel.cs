@@ -29,7 +29,7 @@ public class CreditCardModel : ICreditCard
 	public required string CardholderName { get; set; }
 
 	[Required(ErrorMessage = "Required")]
-	[StringLength(16, MinimumLength = 14, ErrorMessage = "Required")]
+	[StringLength(CreditNumberMaxLength, MinimumLength = CreditNumberMinLength, ErrorMessage = "Required")]
 	public required string CardNumber
 	{
 		get => _cardNumber;
@@ -54,7 +54,7 @@ public class CreditCardModel : ICreditCard
 	/// Property that auto formats every credit card number into expected pattern
 	/// </summary>
 	[Required(ErrorMessage = "Required")]
-	[StringLength(19, MinimumLength = 17, ErrorMessage = "Required")]
+	[StringLength(CreditNumberMaxLength + NumberOfWhiteSpaces, MinimumLength = CreditNumberMinLength + NumberOfWhiteSpaces, ErrorMessage = "Required")]
 	public string FormatedCreditCardNumber 
 	{
 		get => _formattedCreditCardNumber;

@@ -29,7 +29,7 @@ public class ProfileViewModel : AuthenticatedBaseViewModel
     private readonly ICoreConsumerApiClient _coreConsumerApiClient;
     private readonly IDialogService _dialogService;
 
-    public int PostalCodeMaxLength = 5;
+    public int PostalCodeMaxLength = Constants.UsaPostalCodeMaxLength;
 
     [SupplyParameterFromForm]
     public UserProfileModel UserProfile
@@ -373,7 +373,7 @@ public class ProfileViewModel : AuthenticatedBaseViewModel
         PostalCodeFieldLabel = UserProfile.Country == "CA" ? _localizer["PostalCode"] : _localizer["ZipCode"];
         DefaultStateProvinceLabel = UserProfile.Country == "CA" ? _localizer["SelectYourProvince"] : _localizer["SelectYourState"];
         StateProvinceFieldLabel = UserProfile.Country == "CA" ? _localizer["Province"] : _localizer["State"];
-        PostalCodeMaxLength = UserProfile.Country == "CA" ? 9 : 5;
+        PostalCodeMaxLength = UserProfile.Country == "CA" ? Constants.CanadaPostalCodeMaxLength : Constants.UsaPostalCodeMaxLength;
     }
 
     private async Task RetrieveDataAsync()
