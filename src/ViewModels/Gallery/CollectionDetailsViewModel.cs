@@ -71,7 +71,7 @@ public abstract class CollectionDetailsViewModel : ImageCollectionBaseViewModel<
             TemperatureHigh = 120,
             PressureLow = 25,
             PressureHigh = 32,
-            PageSize = 48,
+            PageSize = BufferSize,
             PageIndex = pageIndex,
             Order = ImageSortOrder.SetDescending
         };

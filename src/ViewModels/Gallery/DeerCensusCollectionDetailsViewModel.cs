@@ -132,7 +132,7 @@ public class DeerCensusCollectionDetailsViewModel
             if (tags.Count > 0)
             {
 
-                // Survey dates are turned into local times. The page size of 48 and the
+                // Survey dates are turned into local times. The BufferSize page size and the
                 // newest-first order match the other collection search.
                 var parameters = new ImageSearchGeospatialPagingParameters()
                 {
@@ -140,7 +140,7 @@ public class DeerCensusCollectionDetailsViewModel
                     DateLow = survey.StartDate.LocalDateTime,
                     IrTagIds = tags!,
                     SearchAreaCoordinates = survey.AreaCoordinates,
-                    PageSize = 48,
+                    PageSize = BufferSize,
                     PageIndex = pageIndex,
                     Order = ImageSortOrder.SetDescending
                 };
