@@ -52,11 +52,7 @@ namespace ELLEDEX.Blazor.Consumer.Site.Client.Services
             return ParseCoordinate(value);
         }
 
-        public async ValueTask<string> GetSearchResult()
-        {
-            string value = await js.InvokeAsync<string>("mmMaps.getSearchResult");
-            return value;
-        }
+        public ValueTask<string> GetSearchResult() => js.InvokeAsync<string>("mmMaps.getSearchResult");
 
         public ValueTask SetZoom(int zoom) => js.InvokeVoidAsync("mmMaps.setZoom", zoom);
         /// <summary>

@@ -16,8 +16,7 @@ namespace ELLEDEX.Blazor.Consumer.Site.Client.Services.BlazorClientAppConfig
         {
             // Reads config from the host's API. A null result is possible when the body is the
             // JSON literal null.
-            var values = await _httpClient.GetFromJsonAsync<BlazorAppConfigValues>("/api/GetBlazorAppConfigs");
-            return values;
+            return await _httpClient.GetFromJsonAsync<BlazorAppConfigValues>("/api/GetBlazorAppConfigs");
         }
     }
 }

@@ -316,7 +316,7 @@ namespace ELLEDEX.Blazor.Consumer.Site.Client.ViewModels.UploadImages
                         UploadError = _localizer["FreeUserUploadFileLimitError"];
                     return;
                 }
-                _progressService.ShowProgressIndicator((string)_localizer["UploadingImagesAction"]);
+                _progressService.ShowProgressIndicator(_localizer["UploadingImagesAction"]);
                 IsLoading = true;
                 ImagesText = _localizer["Loading"];
                 OnPropertyChanged(nameof(ImagesText));
@@ -447,7 +447,7 @@ namespace ELLEDEX.Blazor.Consumer.Site.Client.ViewModels.UploadImages
                 IsRemoving = true;
                 ImagesText = _localizer["Loading"];
                 OnPropertyChanged(nameof(ImagesText));
-                _progressService.ShowProgressIndicator((string)_localizer["UpdatingImagesData"]);
+                _progressService.ShowProgressIndicator(_localizer["UpdatingImagesData"]);
                 // The flag is set before the file leaves the list so any holder of the same
                 // instance sees it as deleted.
                 file.IsDeleted = true;

@@ -78,7 +78,7 @@ namespace ELLEDEX.Blazor.Consumer.Site.Client.ViewModels.UploadImages
                 if (stepProgressMapping.ContainsKey(CurrentStep)) 
                     return stepProgressMapping[CurrentStep];
 
-                return ((double)CurrentStep / (double)Enum.GetValues(typeof(UploadImagesStep)).Length) * 100;
+                return ((double)CurrentStep / Enum.GetValues(typeof(UploadImagesStep)).Length) * 100;
             }
         }
 

@@ -150,7 +150,7 @@ public class CancelPlanSurvey : AuthenticatedComponent<CancelPlanSurveyViewModel
         // Keep plan is never disabled, so the subscriber can back out without answering.
         builder.OpenElement(55, "button");
         builder.AddAttribute(56, "class", "btn btn-primary rounded-pill mt-3 mb-3 px-4 ms-3");
-        builder.AddAttribute(57, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, new Action(ViewModel.KeepSubscriptionPlan)));
+        builder.AddAttribute(57, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, ViewModel.KeepSubscriptionPlan));
         builder.AddAttribute(58, "data-testid", this.GetAutomationId(CANCEL_SURVEY_KEEP_PLAN_BUTTON_AUTOMATION_ID));
         builder.AddContent(60, Loc["KeepPlan"].Value);
         builder.CloseElement();
