@@ -209,13 +209,13 @@ public class PurchaseImagesViewModel : AuthenticatedBaseViewModel
         // IsLoading is set after the progress indicator appears and is cleared on both the failure
         // and success paths.
         IsLoading = true;
-        var debugResponse = await _subscriptionClient.AdditionalPurchaseAsync(additionalPurchaseRequest);
+        var purchaseResponse = await _subscriptionClient.AdditionalPurchaseAsync(additionalPurchaseRequest);
         // A null response is treated as success and still shows the success dialog.
-        if (debugResponse != null && !debugResponse.Success)
+        if (purchaseResponse != null && !purchaseResponse.Success)
         {
             HideProgressIndicator();
             IsLoading = false;
-            _notificationService.ShowError(debugResponse.Message);
+            _notificationService.ShowError(purchaseResponse.Message);
             return;
         }
         // ShowDialog returns at once, so the indicator is hidden right away while the success
