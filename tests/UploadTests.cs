@@ -11,6 +11,7 @@ using ELLEDEX.Blazor.Consumer.Site.Stubs.Backend;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Forms;
 using Microsoft.Extensions.DependencyInjection;
+using Microsoft.JSInterop;
 
 namespace ELLEDEX.Blazor.Consumer.Site.Tests;
 
@@ -96,11 +97,13 @@ public class UploadTests(Backend backend) : IClassFixture<Backend>
     [InlineData("quota", 0, "a.jpg", "b.jpg", "c.jpg")]
     [InlineData("batch", 0, "a.jpg", "b.jpg", "c.jpg")]
     [InlineData("ok", 2, "a.jpg", "b.png")]
+    [InlineData("upper-case types", 2, "a.jpg", "b.png")]
     public async Task ChecksTheSelectedFiles(string check, int selected, params string[] names)
     {
-        var email = $"files-{check}@example.com";
+        var email = $"files-{check.Replace(' ', '-')}@example.com";
         var quota = backend.Store(email).Import;
         (quota.MaxFileSizeInKb, quota.Images, quota.BatchLimit) = (1024, check == "quota" ? 2 : 50, check == "batch" ? 2 : 10);
+        if (check == "upper-case types") quota.Extensions = ["JPG", "PNG"];
         using var ctx = Client.Context(backend, email);
         await ctx.Services.GetRequiredService<UploadImagesViewModel>().GetManualImageUploadInfo();
         var vm = ctx.Services.GetRequiredService<ImageUploadStepViewModel>();
@@ -114,6 +117,47 @@ public class UploadTests(Backend backend) : IClassFixture<Backend>
         var error = check switch { "size" => "exceed the maximum file size", "quota" => "image limit", "batch" => "up to 2 images", _ => null };
         if (error == null) Assert.Empty(vm.UploadError);
         else Assert.Contains(error, vm.UploadError);
+    }
+
+    [Theory]
+    [InlineData("quota", "image limit")]
+    [InlineData("batch", "up to 2 images")]
+    public async Task AnotherSelectionCountsTheFilesAlreadyChosen(string check, string error)
+    {
+        var email = $"files-again-{check}@example.com";
+        var quota = backend.Store(email).Import;
+        (quota.Images, quota.BatchLimit) = (check == "quota" ? 2 : 50, check == "batch" ? 2 : 10);
+        using var ctx = Client.Context(backend, email);
+        await ctx.Services.GetRequiredService<UploadImagesViewModel>().GetManualImageUploadInfo();
+        var vm = ctx.Services.GetRequiredService<ImageUploadStepViewModel>();
+        await vm.OnParametersSetAsync();
+        await vm.HandleSelectedFiles(new InputFileChangeEventArgs([new BrowserFile("a.jpg", 512, "image/jpeg")]));
+
+        await vm.HandleSelectedFiles(new InputFileChangeEventArgs([new BrowserFile("b.jpg", 512, "image/jpeg"), new BrowserFile("c.jpg", 512, "image/jpeg")]));
+
+        Assert.Single(vm.SelectedFiles);
+        Assert.Contains(error, vm.UploadError);
+    }
+
+    [Fact]
+    public async Task AFailingScriptLeavesTheImageStepNotBusy()
+    {
+        using var ctx = Client.Context(backend, "files-script@example.com");
+        ctx.JSInterop.Setup<bool>("isMobile").SetException(new JSException("isMobile is not defined"));
+        ctx.JSInterop.SetupVoid("previewImage.showRemoveButton", _ => true).SetException(new JSException("previewImage is not defined"));
+        var shown = 0;
+        var progress = ctx.Services.GetRequiredService<IProgressService>();
+        progress.Show += _ => shown++;
+        progress.Hide += () => shown = 0;
+        await ctx.Services.GetRequiredService<UploadImagesViewModel>().GetManualImageUploadInfo();
+        var vm = ctx.Services.GetRequiredService<ImageUploadStepViewModel>();
+
+        await Assert.ThrowsAsync<JSException>(vm.OnInitializedAsync);
+        Assert.Equal((false, 0), (vm.IsBusy, shown));
+
+        await vm.OnParametersSetAsync();
+        await vm.HandleSelectedFiles(new InputFileChangeEventArgs([new BrowserFile("big.jpg", 64 << 20, "image/jpeg")]));
+        Assert.Equal((false, 0), (vm.IsLoading, shown));
     }
 
     [Theory]

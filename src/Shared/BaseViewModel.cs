@@ -63,16 +63,16 @@ public abstract class BaseViewModel : IBaseViewModel
         // constructor for them to apply.
         _navigationManager.BackHidden = isBackButtonHidden;
         _navigationManager.HasBackButton = hasBackButton;
-        IsMobile = await _browserHelper.IsMobile();
 
         try
         {
+            IsMobile = await _browserHelper.IsMobile();
             await OnInitializedWithLoadingAsync();
         }
         finally
         {
             // Because this runs in finally, the disabled state and back handler are applied and
-            // the indicator hidden even if the load throws.
+            // the indicator hidden even if the browser check or the load throws.
             _navigationManager.BackDisabled = isBackButtonDisabled;
             _navigationManager.SetCustomBackAction(HandleCustomBack);
             HideProgressIndicator();

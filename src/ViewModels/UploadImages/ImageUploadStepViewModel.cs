@@ -255,9 +255,9 @@ namespace ELLEDEX.Blazor.Consumer.Site.Client.ViewModels.UploadImages
                     // This builds the picker's accept list, so "jpg" and "png" become
                     // "image/jpg,image/png".
                     AllowedExtensionsString = string.Join(",", UploadImageInfo.AllowedFileExtensions.Select(ext => $"image/{ext}"));
-                    // Leading dots are stripped so ".PNG" and "png" both compare as bare
-                    // extensions. IsFileTypeAllowed and the JS thumbnail code both use this list.
-                    formattedFileExtensions = UploadImageInfo.AllowedFileExtensions.Select(ext => ext.TrimStart('.')).ToList();
+                    // Leading dots are stripped and the case lowered so ".PNG" and "png" both compare
+                    // as bare extensions. IsFileTypeAllowed and the JS thumbnail code both use this list.
+                    formattedFileExtensions = UploadImageInfo.AllowedFileExtensions.Select(ext => ext.TrimStart('.').ToLowerInvariant()).ToList();
                     // A BatchUploadLimit of -1 means there is no per-batch cap. In that case the
                     // text is derived from the per-file size times the total image allowance,
                     // converted to MB: 5120 KB * (40 + 10) / 1024 = 250. Otherwise it is the batch
@@ -301,9 +301,9 @@ namespace ELLEDEX.Blazor.Consumer.Site.Client.ViewModels.UploadImages
                 IEnumerable<IBrowserFile> selectedFiles = e.GetMultipleFiles(e.FileCount).Where((file) => IsFileTypeAllowed(file));
 
                 var uploadedFiles = selectedFiles.ToList();
-                // A selection larger than the remaining allowance is rejected as a whole, and
-                // nothing is added.
-                if (uploadedFiles.Count() > ImagesAllowed)
+                // A selection that, with the files already chosen, is larger than the remaining
+                // allowance is rejected as a whole, and nothing is added.
+                if (SelectedFiles.Count + uploadedFiles.Count() > ImagesAllowed)
                 {
                     if (HasActiveSubscription)
                     {
@@ -322,7 +322,7 @@ namespace ELLEDEX.Blazor.Consumer.Site.Client.ViewModels.UploadImages
                 OnPropertyChanged(nameof(ImagesText));
 
                 // A BatchUploadLimit of -1 disables this check.
-                bool isBatchFull = BatchUploadLimit != -1 && uploadedFiles.Count() > BatchUploadLimit;
+                bool isBatchFull = BatchUploadLimit != -1 && SelectedFiles.Count + uploadedFiles.Count() > BatchUploadLimit;
 
                 if (isBatchFull)
                 {
@@ -400,13 +400,15 @@ namespace ELLEDEX.Blazor.Consumer.Site.Client.ViewModels.UploadImages
             catch (Exception ex)
             {
                 // Cancellation comes from reset or cleanup and is not treated as an error, but
-                // review mode is still left.
+                // review mode is still left and the loading state cleared.
                 if (ex is not OperationCanceledException && ex is not TaskCanceledException)
                 {
                     _notificationService.ShowError(_localizer["GenericErrorMessage"]);
                     Console.WriteLine($"Error processing file: {ex.Message}");
                 }
                 IsInReviewMode = false;
+                IsLoading = false;
+                _progressService.HideProgressIndicator();
             }
         }
         public void GoToCompleteStep()
