@@ -146,7 +146,7 @@ namespace ELLEDEX.Blazor.Consumer.Site.Client.Pages.PlanSelection.HPSubscription
             builder.AddAttribute(53, CssScope);
             // "c0" formats as currency in the current culture with no decimal places, so in en-US
             // 119.6 renders as "$120".
-            builder.AddContent(54, plan.AnnualPrice.ToString("c0"));
+            builder.AddContent(54, (plan.IsAnnual ? plan.AnnualPrice : plan.Price).ToString("c0"));
             builder.OpenElement(55, "span");
             builder.AddAttribute(56, "class", "text-small");
             builder.AddAttribute(57, CssScope);
