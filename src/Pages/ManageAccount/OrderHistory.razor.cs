@@ -38,8 +38,8 @@ namespace ELLEDEX.Blazor.Consumer.Site.Client.Pages.ManageAccount
 
 		protected override void BuildRenderTree(RenderTreeBuilder builder)
 		{
-			// The script is injected as raw markup ahead of the page and supplies the browser-side
-			// helper that saves a streamed file, which the invoice download needs.
+			// Script tags in rendered markup do not run: the page shell loads this script, the
+			// browser-side helper that saves a streamed file, which the invoice download needs.
 			builder.AddMarkupContent(0, "<script src=\"scripts/getFileFromStream.js\" type=\"text/javascript\" language=\"javascript\"></script>\n\n");
 
 			builder.OpenComponent<PageTitle>(1);

@@ -43,8 +43,8 @@ public class FolderSelectStep : BaseComponent<FolderSelectStepViewModel>
 
 	protected override void BuildRenderTree(RenderTreeBuilder builder)
 	{
-		// The map scripts are emitted with this first step, so they are already in the page before
-		// the details step shows the map. The two mapbox files come before the local script.
+		// Script tags in rendered markup do not run: the page shell loads scripts/mm.maps.js, which
+		// loads the two mapbox files when the details step shows the map.
 		builder.AddMarkupContent(0,
 			"<script src=\"lib/mapbox-gl-geocoder/mapbox-gl-geocoder.min.js\" " + CssScope + "></script>\n" +
 			"<script src='lib/mapbox-gl/mapbox-gl.js' " + CssScope + "></script>\n" +
