@@ -97,13 +97,13 @@ public class UploadTests(Backend backend) : IClassFixture<Backend>
     [InlineData("quota", 0, "a.jpg", "b.jpg", "c.jpg")]
     [InlineData("batch", 0, "a.jpg", "b.jpg", "c.jpg")]
     [InlineData("ok", 2, "a.jpg", "b.png")]
-    [InlineData("upper-case types", 2, "a.jpg", "b.png")]
+    [InlineData("upper-case", 2, "a.jpg", "b.png")]
     public async Task ChecksTheSelectedFiles(string check, int selected, params string[] names)
     {
-        var email = $"files-{check.Replace(' ', '-')}@example.com";
+        var email = $"files-{check}@example.com";
         var quota = backend.Store(email).Import;
         (quota.MaxFileSizeInKb, quota.Images, quota.BatchLimit) = (1024, check == "quota" ? 2 : 50, check == "batch" ? 2 : 10);
-        if (check == "upper-case types") quota.Extensions = ["JPG", "PNG"];
+        if (check == "upper-case") quota.Extensions = ["JPG", "PNG"];
         using var ctx = Client.Context(backend, email);
         await ctx.Services.GetRequiredService<UploadImagesViewModel>().GetManualImageUploadInfo();
         var vm = ctx.Services.GetRequiredService<ImageUploadStepViewModel>();
@@ -145,19 +145,19 @@ public class UploadTests(Backend backend) : IClassFixture<Backend>
         using var ctx = Client.Context(backend, "files-script@example.com");
         ctx.JSInterop.Setup<bool>("isMobile").SetException(new JSException("isMobile is not defined"));
         ctx.JSInterop.SetupVoid("previewImage.showRemoveButton", _ => true).SetException(new JSException("previewImage is not defined"));
-        var shown = 0;
+        var shown = false;
         var progress = ctx.Services.GetRequiredService<IProgressService>();
-        progress.Show += _ => shown++;
-        progress.Hide += () => shown = 0;
+        progress.Show += _ => shown = true;
+        progress.Hide += () => shown = false;
         await ctx.Services.GetRequiredService<UploadImagesViewModel>().GetManualImageUploadInfo();
         var vm = ctx.Services.GetRequiredService<ImageUploadStepViewModel>();
 
         await Assert.ThrowsAsync<JSException>(vm.OnInitializedAsync);
-        Assert.Equal((false, 0), (vm.IsBusy, shown));
+        Assert.Equal((false, false), (vm.IsBusy, shown));
 
         await vm.OnParametersSetAsync();
         await vm.HandleSelectedFiles(new InputFileChangeEventArgs([new BrowserFile("big.jpg", 64 << 20, "image/jpeg")]));
-        Assert.Equal((false, 0), (vm.IsLoading, shown));
+        Assert.Equal((false, false), (vm.IsLoading, shown));
     }
 
     [Theory]
